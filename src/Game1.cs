@@ -115,6 +115,7 @@ namespace CrazyWizard
         /// background tiles.
         /// </summary>
         const int BRICKWIDTH = 80, PUMPKINWIDTH = 80, PUMPKINHEIGHT = 80, SCYTHEWIDTH = 50, SCYTHEHEIGHT = 50, EXPLOSIONWIDTH = 40, EXPLOSIONHEIGHT = 40, GHOSTWIDTH = 80, GHOSTHEIGHT = 80, BATWIDTH = 100, BATHEIGHT = 40;
+        internal const int brickWidth = BRICKWIDTH, brickHeight = BRICKWIDTH;
         static int levelWidth, levelHeight;
         static char[,] theLevel;
 
