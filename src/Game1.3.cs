@@ -520,7 +520,7 @@ namespace CrazyWizard
                         }
 
                     }
-                    else if (bosses.Count > 0 && bossDialogueOver == true)
+                    else if (bosses.Count == 0 && bossDialogueOver == true)
                     {
                         MediaPlayer.Stop();
                     }

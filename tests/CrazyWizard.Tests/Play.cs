@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -52,7 +53,7 @@ namespace CrazyWizard.Tests
         internal void Press(params Keys[] keys)
         {
             Hold(keys);
-            Frames(3);
+            Frames(5);
             Hold();
             Frames(3);
         }
@@ -92,10 +93,70 @@ namespace CrazyWizard.Tests
             return (T)field.GetValue(target is Type ? null : target);
         }
 
+        internal static void Set(object target, string name, object value)
+        {
+            Type type = target as Type ?? target.GetType();
+            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+            field.SetValue(target is Type ? null : target, value);
+        }
+
         internal void WriteSave(string name, params string[] lines)
         {
             Directory.CreateDirectory(SaveFolder);
             File.WriteAllLines(Path.Combine(SaveFolder, name), lines);
+        }
+
+        internal Game1 Level
+        {
+            get { return Screen<Game1>(); }
+        }
+
+        /// <summary>
+        /// From the start screen, with an autosave that has reached the level, opens it through
+        /// the menu's Load Level.
+        /// </summary>
+        internal Game1 OpenLevel(int level)
+        {
+            WriteSave("autosave.txt", "1/1/2026 12:00:00", level.ToString());
+            Press(Keys.A);
+            Assert.True(Shown<Menu>());
+            return OpenLevelFromMenu(level);
+        }
+
+        internal Game1 OpenLevelFromMenu(int level)
+        {
+            Menu menu = Screen<Menu>();
+            for (int i = 0; i < 10 && Get<int>(menu, "selected") != 4; i++)
+                Press(Keys.Down);
+            Press(Keys.A);
+            LoadLevel loadLevel = Screen<LoadLevel>();
+            Assert.True(Shown<LoadLevel>());
+            for (int i = 0; i < 30 && Get<int>(loadLevel, "selected") != level; i++)
+                Press(Keys.Down);
+            Press(Keys.A);
+            Assert.Equal(level, Game1.levelNumber);
+            return Level;
+        }
+
+        internal static Vector2 Hero
+        {
+            get { return Get<Vector2>(typeof(Game1), "heroPosition"); }
+            set { Set(typeof(Game1), "heroPosition", value); }
+        }
+
+        internal static int State(Game1 level)
+        {
+            return Get<int>(level, "gameState");
+        }
+
+        /// <summary>
+        /// Once the door shows, puts the hero just left of it, in the air over its floor.
+        /// </summary>
+        internal void MoveToDoor(Game1 level)
+        {
+            Assert.True(Until(() => Get<float>(level, "doorIndex") >= 1, 200));
+            Vector2 door = Get<Vector2>(level, "doorPosition");
+            Hero = door + new Vector2(-30, 60);
         }
 
         public void Dispose()

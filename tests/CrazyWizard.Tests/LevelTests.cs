@@ -1,0 +1,224 @@
+using System.Collections;
+using System.IO;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+using Xunit;
+
+namespace CrazyWizard.Tests
+{
+    public class LevelTests
+    {
+        [Fact]
+        public void LevelPlayedToTheDoorGoesOnAndAutosaves()
+        {
+            using (Play play = new Play())
+            {
+                Game1 level = play.OpenLevel(1);
+                Assert.Equal(Constants.gameState.playing, Play.State(level));
+
+                // Run right, jumping each time the hero lands.
+                int frame = 0;
+                bool reached = play.Until(() =>
+                {
+                    play.Hold(frame++ % 4 < 2 ? new[] { Keys.Right, Keys.A } : new[] { Keys.Right });
+                    return Game1.levelNumber == 2;
+                }, 1500);
+                play.Hold();
+
+                Assert.True(reached);
+                Assert.Equal(2, Game1.maxLevel);
+                Assert.Equal("2", File.ReadAllLines(Path.Combine(play.SaveFolder, "autosave.txt"))[1]);
+                Assert.True(play.Until(() => Play.State(level) == Constants.gameState.playing, 200));
+                Assert.Equal(new Vector2(80, 7 * 80), Play.Hero);
+            }
+        }
+
+        [Fact]
+        public void DeathByAnEnemyRestartsTheLevelWithFullLife()
+        {
+            using (Play play = new Play())
+            {
+                Game1 level = play.OpenLevel(3);
+                Play.Set(level, "life", 1);
+                object bat = ((IEnumerable)Play.Get<object>(typeof(Game1), "bats")).Cast<object>().First();
+
+                Assert.True(play.Until(() =>
+                {
+                    Play.Hero = Play.Get<Vector2>(bat, "position");
+                    return Play.State(level) == Constants.gameState.playerDeath;
+                }, 10));
+                Assert.True(play.Until(() => Play.State(level) == Constants.gameState.playing, 200));
+
+                Assert.Equal(20, Play.Get<int>(level, "life"));
+                Assert.Equal(new Vector2(80, 7 * 80), Play.Hero);
+                Assert.Equal(3, Game1.levelNumber);
+            }
+        }
+
+        [Fact]
+        public void FinalLevelClockRunningOutKillsTheHero()
+        {
+            using (Play play = new Play())
+            {
+                Guide.SimulateTrialMode = false;
+                Game1 level = play.OpenLevel(23);
+                Play.Set(level, "timeLevelTime", 0.2f);
+
+                Assert.True(play.Until(() => Play.State(level) == Constants.gameState.playerDeath, 30));
+                Assert.True(play.Until(() => Play.State(level) == Constants.gameState.playing, 200));
+                Assert.Equal(20, Play.Get<int>(level, "life"));
+                Assert.True(Play.Get<float>(level, "timeLevelTime") > 130);
+            }
+        }
+
+        [Fact]
+        public void BossDialogueThenFightThenDoor()
+        {
+            using (Play play = new Play())
+            {
+                Guide.SimulateTrialMode = false;
+                Game1 level = play.OpenLevel(5);
+                play.Hold(Keys.Right);
+                Assert.True(play.Until(() => Play.State(level) == Constants.gameState.preBoss, 300));
+                play.Hold();
+                Assert.Equal(0.0f, Play.Get<float>(level, "doorIndex"));
+
+                // A shows each line whole, then moves on; after the last the fight starts.
+                for (int i = 0; i < 12 && Play.State(level) == Constants.gameState.preBoss; i++)
+                {
+                    play.Frames(4);
+                    Assert.NotEqual("", Play.Get<string>(level, "bossSentence") + Play.Get<string>(level, "heroSentence"));
+                    play.Press(Keys.A);
+                }
+                Assert.Equal(Constants.gameState.playing, Play.State(level));
+                Assert.Equal("Gargle", Play.Get<string>(level, "bossName"));
+                play.Frames(3);
+                Assert.Equal(MediaState.Playing, MediaPlayer.State);
+                Assert.Equal("boss", Path.GetFileName(MediaPlayer.Queue.ActiveSong.Name));
+
+                IEnumerable bosses = Play.Get<IEnumerable>(level, "bosses");
+                object boss = bosses.Cast<object>().Single();
+                Play.Set(boss, "life", 1);
+                play.Hold(Keys.X);
+                Assert.True(play.Until(() => !bosses.Cast<object>().Any(), 120));
+                play.Hold();
+
+                play.MoveToDoor(level);
+                Assert.True(play.Until(() => Game1.levelNumber == 6, 200));
+            }
+        }
+
+        [Fact]
+        public void LastBossLeavesItsClosingLine()
+        {
+            using (Play play = new Play())
+            {
+                Guide.SimulateTrialMode = false;
+                Game1 level = play.OpenLevel(22);
+                play.Hold(Keys.Right);
+                Assert.True(play.Until(() => Play.State(level) == Constants.gameState.preBoss, 300));
+                play.Hold();
+                for (int i = 0; i < 12 && Play.State(level) == Constants.gameState.preBoss; i++)
+                    play.Press(Keys.A);
+
+                IEnumerable bosses = Play.Get<IEnumerable>(level, "bosses");
+                Play.Set(bosses.Cast<object>().Single(), "life", 1);
+                play.Hold(Keys.X);
+                // Shots stop on the scythes around the reaper until it comes close.
+                Assert.True(play.Until(() => Play.State(level) == Constants.gameState.dragonTale, 600));
+                play.Hold();
+
+                string lastLine = Play.Get<string>(level, "lastLine");
+                Assert.True(play.Until(() => Play.Get<string>(level, "bossSentence") == lastLine, 200));
+                Assert.Equal("Grim Reaper", Play.Get<string>(level, "bossName"));
+                play.Press(Keys.A);
+                Assert.Equal(Constants.gameState.playing, Play.State(level));
+            }
+        }
+
+        [Fact]
+        public void MusicalDoorOpensToItsTune()
+        {
+            using (Play play = new Play())
+            {
+                Guide.SimulateTrialMode = false;
+                Game1 level = play.OpenLevel(17);
+                IEnumerable doors = Play.Get<IEnumerable>(typeof(Game1), "musicalDoors");
+                object door = doors.Cast<object>().First();
+                string tune = Play.Get<string>(door, "musicalNotes");
+                char[,] map = Play.Get<char[,]>(typeof(Game1), "theLevel");
+                Assert.True(play.Until(() => Play.State(level) == Constants.gameState.playing, 100));
+
+                // Jump, and land on each note's brick in turn.
+                foreach (char note in tune)
+                {
+                    int column = Enumerable.Range(0, map.GetLength(1)).First(j => map[8, j] == note);
+                    play.Hold(Keys.A);
+                    play.Frames(3);
+                    play.Hold();
+                    Play.Hero = new Vector2(column * 80 + 12, Play.Hero.Y);
+                    Assert.True(play.Until(() => Play.Get<float>(level, "jumpIndex") == 0 && Play.Get<int>(level, "wizardVerticalState") == 1, 120));
+                }
+
+                Assert.Equal('0', map[7, 14]);
+                Assert.Single(doors.Cast<object>());
+            }
+        }
+
+        [Fact]
+        public void TrialEndsAfterLevelThreeWithTheUnlockScreen()
+        {
+            using (Play play = new Play())
+            {
+                Game1 level = play.OpenLevel(3);
+                play.MoveToDoor(level);
+
+                Assert.True(play.Until(() => play.Shown<SmallUnlockMenu>(), 200));
+                Assert.Equal(4, Game1.levelNumber);
+                Assert.False(level.Enabled);
+                Assert.False(level.Visible);
+            }
+        }
+
+        [Fact]
+        public void FinishingTheLastLevelPlaysTheOutro()
+        {
+            using (Play play = new Play())
+            {
+                Guide.SimulateTrialMode = false;
+                Game1 level = play.OpenLevel(23);
+                play.MoveToDoor(level);
+
+                Assert.True(play.Until(() => play.Shown<Outro>(), 200));
+                Assert.Null(play.Level);
+                Assert.Equal(24, Game1.maxLevel);
+            }
+        }
+
+        [Fact]
+        public void EveryLevelOpensThroughLoadLevel()
+        {
+            using (Play play = new Play())
+            {
+                Guide.SimulateTrialMode = false;
+                play.WriteSave("autosave.txt", "1/1/2026 12:00:00", Game1.finalLevel.ToString());
+                play.Press(Keys.A);
+                for (int n = 1; n <= Game1.finalLevel; n++)
+                {
+                    Game1 level = play.OpenLevelFromMenu(n);
+                    play.Frames(20);
+                    Assert.True(level.Enabled && level.Visible);
+                    Assert.Equal(n, Game1.levelNumber);
+                    play.Press(Keys.Enter);
+                    Assert.True(play.Shown<SmallMenu>());
+                    play.Press(Keys.Down);
+                    play.Press(Keys.A);
+                    Assert.True(play.Shown<Menu>());
+                }
+            }
+        }
+    }
+}
