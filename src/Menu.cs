@@ -552,8 +552,10 @@ namespace CrazyWizard
                                 }
                                 // After the unlock prompt the cursor goes to CONTINUE; if that
                                 // entry is hidden, the check at the top of Update moves it to
-                                // START NEW GAME.
+                                // START NEW GAME. The menu stays up, so the A still held must not pick
+                                // that entry too.
                                 selected = 8;
+                                pressFlag = true;
                                 break;
                             case 8:
                                 MediaPlayer.Stop();

@@ -23,7 +23,7 @@ namespace Microsoft.Xna.Framework.Storage
     {
         internal StorageContainer(string titleName)
         {
-            Path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CrazyWizard", titleName);
+            Path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "CrazyWizard", titleName);
             Directory.CreateDirectory(Path);
         }
 

@@ -123,12 +123,21 @@ namespace CrazyWizard.Tests
             return OpenLevelFromMenu(level);
         }
 
-        internal Game1 OpenLevelFromMenu(int level)
+        /// <summary>
+        /// Moves the main menu's cursor down to the entry (its index in Menu.selected) and picks it.
+        /// </summary>
+        internal void Choose(int entry)
         {
             Menu menu = Screen<Menu>();
-            for (int i = 0; i < 10 && Get<int>(menu, "selected") != 4; i++)
+            for (int i = 0; i < 10 && Get<int>(menu, "selected") != entry; i++)
                 Press(Keys.Down);
+            Assert.Equal(entry, Get<int>(menu, "selected"));
             Press(Keys.A);
+        }
+
+        internal Game1 OpenLevelFromMenu(int level)
+        {
+            Choose(4);
             LoadLevel loadLevel = Screen<LoadLevel>();
             Assert.True(Shown<LoadLevel>());
             for (int i = 0; i < 30 && Get<int>(loadLevel, "selected") != level; i++)
