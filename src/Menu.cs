@@ -552,8 +552,8 @@ namespace CrazyWizard
                                 }
                                 // After the unlock prompt the cursor goes to CONTINUE; if that
                                 // entry is hidden, the check at the top of Update moves it to
-                                // START NEW GAME. The menu stays up, so the A still held must not pick
-                                // that entry too.
+                                // START NEW GAME. The menu stays up, so A is latched until it is
+                                // released, or the same press would pick that entry too.
                                 selected = 8;
                                 pressFlag = true;
                                 break;

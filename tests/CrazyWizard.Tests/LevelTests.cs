@@ -81,19 +81,8 @@ namespace CrazyWizard.Tests
             {
                 Guide.SimulateTrialMode = false;
                 Game1 level = play.OpenLevel(5);
-                play.Hold(Keys.Right);
-                Assert.True(play.Until(() => Play.State(level) == Constants.gameState.preBoss, 300));
-                play.Hold();
+                play.TalkToBoss(level);
                 Assert.Equal(0.0f, Play.Get<float>(level, "doorIndex"));
-
-                // A shows each line whole, then moves on; after the last the fight starts.
-                for (int i = 0; i < 12 && Play.State(level) == Constants.gameState.preBoss; i++)
-                {
-                    play.Frames(4);
-                    Assert.NotEqual("", Play.Get<string>(level, "bossSentence") + Play.Get<string>(level, "heroSentence"));
-                    play.Press(Keys.A);
-                }
-                Assert.Equal(Constants.gameState.playing, Play.State(level));
                 Assert.Equal("Gargle", Play.Get<string>(level, "bossName"));
                 play.Frames(3);
                 Assert.Equal(MediaState.Playing, MediaPlayer.State);
@@ -118,11 +107,7 @@ namespace CrazyWizard.Tests
             {
                 Guide.SimulateTrialMode = false;
                 Game1 level = play.OpenLevel(22);
-                play.Hold(Keys.Right);
-                Assert.True(play.Until(() => Play.State(level) == Constants.gameState.preBoss, 300));
-                play.Hold();
-                for (int i = 0; i < 12 && Play.State(level) == Constants.gameState.preBoss; i++)
-                    play.Press(Keys.A);
+                play.TalkToBoss(level);
 
                 IEnumerable bosses = Play.Get<IEnumerable>(level, "bosses");
                 Play.Set(bosses.Cast<object>().Single(), "life", 1);
@@ -165,21 +150,6 @@ namespace CrazyWizard.Tests
 
                 Assert.Equal('0', map[7, 14]);
                 Assert.Single(doors.Cast<object>());
-            }
-        }
-
-        [Fact]
-        public void TrialEndsAfterLevelThreeWithTheUnlockScreen()
-        {
-            using (Play play = new Play())
-            {
-                Game1 level = play.OpenLevel(3);
-                play.MoveToDoor(level);
-
-                Assert.True(play.Until(() => play.Shown<SmallUnlockMenu>(), 200));
-                Assert.Equal(4, Game1.levelNumber);
-                Assert.False(level.Enabled);
-                Assert.False(level.Visible);
             }
         }
 

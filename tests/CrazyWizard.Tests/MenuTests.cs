@@ -264,6 +264,8 @@ namespace CrazyWizard.Tests
                 Game1 level = play.OpenLevel(3);
                 play.MoveToDoor(level);
                 Assert.True(play.Until(() => play.Shown<SmallUnlockMenu>(), 200));
+                Assert.Equal(4, Game1.levelNumber);
+                Assert.False(level.Enabled || level.Visible);
 
                 play.Press(Keys.A);
                 Assert.True(Guide.IsTrialMode);

@@ -168,6 +168,24 @@ namespace CrazyWizard.Tests
             Hero = door + new Vector2(-30, 60);
         }
 
+        /// <summary>
+        /// Runs right until the boss dialogue starts, then reads it through with A: each press
+        /// shows a line whole, then moves on, and after the last the fight starts.
+        /// </summary>
+        internal void TalkToBoss(Game1 level)
+        {
+            Hold(Keys.Right);
+            Assert.True(Until(() => State(level) == Constants.gameState.preBoss, 300));
+            Hold();
+            for (int i = 0; i < 12 && State(level) == Constants.gameState.preBoss; i++)
+            {
+                Frames(4);
+                Assert.NotEqual("", Get<string>(level, "bossSentence") + Get<string>(level, "heroSentence"));
+                Press(Keys.A);
+            }
+            Assert.Equal(Constants.gameState.playing, State(level));
+        }
+
         public void Dispose()
         {
             GamePad.Pressed = null;
