@@ -12,17 +12,18 @@ using Xunit;
 namespace CrazyWizard.Tests
 {
     /// <summary>
-    /// The real game, as Program.Main builds it, run frame by frame in a window, with its saves
-    /// in a folder of its own and the keyboard stand-in's keys held by the test.
+    /// The real game, as Program.Main builds it, run frame by frame (its window stays hidden), with
+    /// its saves in a folder of its own and the keyboard stand-in's keys held by the test.
     /// </summary>
     sealed class Play : IDisposable
     {
         internal readonly ScreenManager Game;
         internal readonly string SaveFolder;
+        readonly string data;
 
         internal Play()
         {
-            string data = Path.Combine(Path.GetTempPath(), "crazywizard-tests", Guid.NewGuid().ToString("N"));
+            data = Path.Combine(Path.GetTempPath(), "crazywizard-tests", Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
             SaveFolder = Path.Combine(data, "CrazyWizard", "MyGame");
             // What a new process starts with.
@@ -190,6 +191,8 @@ namespace CrazyWizard.Tests
         {
             GamePad.Pressed = null;
             Game.Dispose();
+            if (Directory.Exists(data))
+                Directory.Delete(data, true);
         }
     }
 }
