@@ -174,8 +174,7 @@ namespace CrazyWizard.Tests
             using (Play play = new Play())
             {
                 Guide.SimulateTrialMode = false;
-                play.WriteSave("autosave.txt", "1/1/2026 12:00:00", Game1.finalLevel.ToString());
-                play.Press(Keys.A);
+                play.StartReached(Game1.finalLevel);
                 for (int n = 1; n <= Game1.finalLevel; n++)
                 {
                     Game1 level = play.OpenLevelFromMenu(n);

@@ -8,7 +8,7 @@ namespace CrazyWizard.Tests
 {
     public class MenuTests
     {
-        const string Date = "1/1/2026 12:00:00";
+        const string Date = Play.Date;
         const int Start = 1, LoadGame = 2, SaveGame = 3, Options = 5, Quit = 6, Unlock = 7, Continue = 8, Help = 9, Credits = 10;
 
         [Fact]
@@ -52,8 +52,7 @@ namespace CrazyWizard.Tests
             using (Play play = new Play())
             {
                 Guide.SimulateTrialMode = trial;
-                play.WriteSave("autosave.txt", Date, saved.ToString());
-                play.Press(Keys.A);
+                play.StartReached(saved);
                 play.Choose(Continue);
 
                 Assert.Equal(expected, Game1.levelNumber);
@@ -73,8 +72,7 @@ namespace CrazyWizard.Tests
             using (Play play = new Play())
             {
                 Guide.SimulateTrialMode = false;
-                play.WriteSave("autosave.txt", Date, "4");
-                play.Press(Keys.A);
+                play.StartReached(4);
                 play.Choose(SaveGame);
                 SaveMenu save = play.Screen<SaveMenu>();
                 string slot = Path.Combine(play.SaveFolder, "1.txt");
@@ -109,9 +107,8 @@ namespace CrazyWizard.Tests
             using (Play play = new Play())
             {
                 Guide.SimulateTrialMode = false;
-                play.WriteSave("autosave.txt", Date, "3");
                 play.WriteSave("2.txt", Date, "7");
-                play.Press(Keys.A);
+                play.StartReached(3);
                 play.Choose(LoadGame);
                 LoadMenu load = play.Screen<LoadMenu>();
 
@@ -138,8 +135,7 @@ namespace CrazyWizard.Tests
         {
             using (Play play = new Play())
             {
-                play.WriteSave("autosave.txt", Date, "5");
-                play.Press(Keys.A);
+                play.StartReached(5);
                 play.Choose(4);
                 LoadLevel loadLevel = play.Screen<LoadLevel>();
                 for (int i = 0; i < 3; i++)
@@ -153,8 +149,7 @@ namespace CrazyWizard.Tests
             using (Play play = new Play())
             {
                 Guide.SimulateTrialMode = false;
-                play.WriteSave("autosave.txt", Date, "2");
-                play.Press(Keys.A);
+                play.StartReached(2);
                 play.Choose(4);
                 LoadLevel loadLevel = play.Screen<LoadLevel>();
                 play.Press(Keys.Down);
@@ -169,8 +164,7 @@ namespace CrazyWizard.Tests
             using (Play play = new Play())
             {
                 Guide.SimulateTrialMode = false;
-                play.WriteSave("autosave.txt", Date, "24");
-                play.Press(Keys.A);
+                play.StartReached(24);
                 play.Choose(4);
                 play.Press(Keys.Up);
                 play.Press(Keys.A);
@@ -325,8 +319,7 @@ namespace CrazyWizard.Tests
             using (Play play = new Play())
             {
                 Guide.SimulateTrialMode = false;
-                play.WriteSave("autosave.txt", Date, "24");
-                play.Press(Keys.A);
+                play.StartReached(24);
                 play.Choose(Continue);
                 Outro outro = play.Screen<Outro>();
                 Assert.True(play.Shown<Outro>());

@@ -118,10 +118,21 @@ namespace CrazyWizard.Tests
         /// </summary>
         internal Game1 OpenLevel(int level)
         {
-            WriteSave("autosave.txt", "1/1/2026 12:00:00", level.ToString());
+            StartReached(level);
+            return OpenLevelFromMenu(level);
+        }
+
+        internal const string Date = "1/1/2026 12:00:00";
+
+        /// <summary>
+        /// Writes an autosave that has reached the level, then leaves the start screen for the
+        /// menu, which reads it.
+        /// </summary>
+        internal void StartReached(int level)
+        {
+            WriteSave("autosave.txt", Date, level.ToString());
             Press(Keys.A);
             Assert.True(Shown<Menu>());
-            return OpenLevelFromMenu(level);
         }
 
         /// <summary>
