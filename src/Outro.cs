@@ -102,7 +102,7 @@ namespace CrazyWizard
         public override void Draw(GameTime gameTime)
         {
             GraphicsDevice.Clear(Color.Black);
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
             if (storySection == 0)
             {
