@@ -92,6 +92,7 @@ namespace CrazyWizard
                             // Game.Components.
                             Menu menu = (Menu)Game.Components[0];
                             menu.MakeReady();
+                            break;
                         }
                     }
                 } else

@@ -446,7 +446,7 @@ namespace CrazyWizard
 			private const float upTime = 1f;
 			private const float stayUpTime = 2f;
 			private const float stayDownTime = 2f;
-			private float counter = 0f;
+			protected float counter = 0f;
 			protected float fraction = 0f;
 			public Spear(Vector2 position)
 			{
@@ -525,10 +525,10 @@ namespace CrazyWizard
 				if (rectangle.Intersects(screenRectangle))
 				{
 					spriteBatch.Draw(currentTexture, rectangle, sourceRectangle, Color.White);
-					// fraction equals exactly 0.1f only on the first frame of the rising phase,
-					// while counter is still 0. So the sound plays once per rise, and only if the
-					// spear is on screen at that moment.
-					if (state == (int)States.damaged && fraction == 0.1f && Options.soundEffects) // Play sounds while spear starts going out.
+					// fraction is exactly 0.1f on the frame the spear turns to rising and on the
+					// first rising frame, but counter is still 0 only on the first of them. So the
+					// sound plays once per rise, and only if the spear is on screen at that moment.
+					if (state == (int)States.damaged && fraction == 0.1f && counter == 0f && Options.soundEffects) // Play sounds while spear starts going out.
 					{
 						Game1.swordSound.Play();
 					}
@@ -563,8 +563,9 @@ namespace CrazyWizard
 								continue;
 
 							Color heroColor = Game1.wizardColor[temp_y * Game1.wizardTexture1.Width + temp_x];
-							// If the enemy isn't transparent and the hero isn't transparent.
-							if (collisionColor[y * collisionTexture.Height / realHeight * collisionTexture.Width + x * collisionTexture.Width / realWidth].A != 0 && heroColor.A != 0)
+							// If the enemy isn't transparent and the hero isn't transparent. The shown part is the
+							// bottom of the texture, so the rows are counted up from its last row, as drawn.
+							if (collisionColor[(collisionTexture.Height - 1 - ((int)Math.Ceiling(realHeight * fraction) - 1 - y) * collisionTexture.Height / realHeight) * collisionTexture.Width + x * collisionTexture.Width / realWidth].A != 0 && heroColor.A != 0)
 							{
 								// DAMAGE HERO!!!
 
@@ -606,7 +607,7 @@ namespace CrazyWizard
 				if (rectangle.Intersects(screenRectangle))
 				{
 					spriteBatch.Draw(currentTexture, rectangle, sourceRectangle, Color.White);
-					if (state == (int)States.damaged && fraction == 0.1f && Options.soundEffects) // Play sounds while spear starts going out.
+					if (state == (int)States.damaged && fraction == 0.1f && counter == 0f && Options.soundEffects) // Play sounds while spear starts going out.
 					{
 						Game1.swordSound.Play();
 					}
@@ -643,8 +644,9 @@ namespace CrazyWizard
 								continue;
 
 							Color heroColor = Game1.wizardColor[temp_y * Game1.wizardTexture1.Width + temp_x];
-							// If the enemy isn't transparent and the hero isn't transparent.
-							if (collisionColor[y * collisionTexture.Height / realHeight * collisionTexture.Width + x * collisionTexture.Width / realWidth].A != 0 && heroColor.A != 0)
+							// If the enemy isn't transparent and the hero isn't transparent. The shown part is the
+							// right of the texture, so the columns are counted back from its last column, as drawn.
+							if (collisionColor[y * collisionTexture.Height / realHeight * collisionTexture.Width + collisionTexture.Width - 1 - ((int)Math.Ceiling(realWidth * fraction) - 1 - x) * collisionTexture.Width / realWidth].A != 0 && heroColor.A != 0)
 							{
 								// DAMAGE HERO!!!
 

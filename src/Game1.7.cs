@@ -138,6 +138,7 @@ namespace CrazyWizard
 			public Goo(Vector2 position)
 			{
 				this.position = position;
+				originalPosition = position;
 				speed = 300;
 				changeCounter = 5;
 				angle = (float)Math.PI;
@@ -523,7 +524,7 @@ namespace CrazyWizard
 				textures.Add(boss2Texture1);
 				textures.Add(boss2Texture2);
 				textures.Add(boss2Texture3);
-				textures.Add(boss2Texture5);
+				textures.Add(boss2Texture4);
 				textures.Add(boss2Texture5);
 				textures.Add(boss2Texture6);
 				textures.Add(boss2Texture7);

@@ -72,10 +72,9 @@ namespace CrazyWizard
                 else
                     flameRectangle = new Rectangle((int)(position.X - flameX), (int)(position.Y + flameY), flameX, flameHeight);
 
-                // Only fire frames 1 to 5 count, and fireFrame never leaves 1..5, so this guard
-                // passes whenever the box overlaps. It does not test the fire flag, so the flame
-                // can hit while it is not drawn.
-                if ((fireFrame >= 1 && fireFrame <= 5) && flameRectangle.Intersects(heroRectangle))
+                // Only fire frames 1 to 5 count, and fireFrame never leaves 1..5. The flame hits
+                // only while it is drawn, that is while fire is set.
+                if (fire && (fireFrame >= 1 && fireFrame <= 5) && flameRectangle.Intersects(heroRectangle))
                 {
                     // Offset from the hero's top-left to the flame box's top-left in world space.
                     // For example, with the dragon at (1000, 300), the hero at (1100, 290), facing
@@ -404,14 +403,14 @@ namespace CrazyWizard
                             int widthTemp = widthCounter - realWidth / 2;
                             // Rotate the offset (widthTemp, heightTemp) by smallAngle, then shift
                             // it by the difference to the hero to get the wizard row.
-                            int heightIndex = (int)(heightTemp * Math.Sin(smallAngle) + widthTemp * Math.Cos(smallAngle) + difference.Y);
+                            int heightIndex = (int)(widthTemp * Math.Sin(smallAngle) + heightTemp * Math.Cos(smallAngle) + difference.Y);
                             int widthIndex;
                             // A hero facing left is drawn mirrored, so the column is reflected
                             // across the wizard texture width.
                             if (heroDirection == (int)Direction.right)
-                                widthIndex = (int)(heightTemp * Math.Cos(smallAngle) - widthTemp * Math.Sin(smallAngle) + difference.X);
+                                widthIndex = (int)(widthTemp * Math.Cos(smallAngle) - heightTemp * Math.Sin(smallAngle) + difference.X);
                             else
-                                widthIndex = (int)(Game1.wizardTexture1.Width - ((heightTemp * Math.Cos(smallAngle) - widthTemp * Math.Sin(smallAngle)) + difference.X));
+                                widthIndex = (int)(Game1.wizardTexture1.Width - ((widthTemp * Math.Cos(smallAngle) - heightTemp * Math.Sin(smallAngle)) + difference.X));
 
                             // Rotated cells can land outside the wizard texture; they are skipped
                             // so the array index stays in range.

@@ -1,8 +1,11 @@
+using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
@@ -98,6 +101,84 @@ namespace CrazyWizard.Tests
                 play.MoveToDoor(level);
                 Assert.True(play.Until(() => Game1.levelNumber == 6, 200));
             }
+        }
+
+        [Fact]
+        public void HazardsHitWhereTheyAreDrawnAndTheFlameOnlyWhileItBurns()
+        {
+            using (Play play = new Play())
+            {
+                Guide.SimulateTrialMode = false;
+                play.StartReached(20);
+
+                // A half-raised spear shows the last half of its art (its bottom rows, or right columns
+                // when lying down), here the only solid half.
+                Game1 level = play.OpenLevelFromMenu(12);
+                object spear = Play.Get<IEnumerable>(level, "spears").Cast<object>().First();
+                Solid(spear, (x, y) => y >= 120);
+                Play.Set(spear, "fraction", 0.5f);
+                Assert.True(Hits(spear, Play.Get<Vector2>(spear, "position")));
+
+                object horizontalSpear = Play.Get<IEnumerable>(level, "horizontalSpears").Cast<object>().First();
+                Solid(horizontalSpear, (x, y) => x >= 120);
+                Play.Set(horizontalSpear, "fraction", 0.5f);
+                Assert.True(Hits(horizontalSpear, Play.Get<Vector2>(horizontalSpear, "position")));
+                BackToMenu(play);
+
+                // Unturned, a scythe solid in its top half hits a hero just right of its center.
+                play.OpenLevelFromMenu(20);
+                object scythe = Play.Get<IEnumerable>(typeof(Game1), "scythes").Cast<object>().First();
+                Solid(scythe, (x, y) => y < 25);
+                Play.Set(scythe, "smallAngle", 0f);
+                Assert.True(Hits(scythe, Play.Get<Vector2>(scythe, "position") + new Vector2(0, -25)));
+                BackToMenu(play);
+
+                // A hero in front of the dragon, clear of its body, is burnt only by a drawn flame.
+                play.OpenLevelFromMenu(16);
+                object dragon = Play.Get<IEnumerable>(typeof(Game1), "dragons").Cast<object>().First();
+                Play.Set(dragon, "angle", 0f);
+                Vector2 inFlame = Play.Get<Vector2>(dragon, "position") + new Vector2(200, 40);
+                Play.Set(dragon, "fire", false);
+                Assert.False(Hits(dragon, inFlame));
+                Play.Set(dragon, "fire", true);
+                Assert.True(Hits(dragon, inFlame));
+            }
+        }
+
+        /// <summary>
+        /// Gives the hazard art that is solid only where the test says, and clear elsewhere.
+        /// </summary>
+        static void Solid(object hazard, Func<int, int, bool> solid)
+        {
+            Texture2D texture = Play.Get<Texture2D>(hazard, "collisionTexture");
+            Color[] colors = new Color[texture.Width * texture.Height];
+            for (int i = 0; i < colors.Length; i++)
+                colors[i] = solid(i % texture.Width, i / texture.Width) ? Color.White : Color.Transparent;
+            Play.Set(hazard, "collisionColor", colors);
+        }
+
+        /// <summary>
+        /// The game's own hit test for a hero facing right at that place.
+        /// </summary>
+        static bool Hits(object hazard, Vector2 hero)
+        {
+            Play.Hero = hero;
+            Play.Set(typeof(Game1), "heroDirection", 1);
+            Texture2D wizard = Play.Get<Texture2D>(typeof(Game1), "wizardTexture1");
+            MethodInfo check = hazard.GetType().GetMethod("CheckHeroCollision", BindingFlags.Instance | BindingFlags.NonPublic);
+            return (bool)check.Invoke(hazard, new object[] { new Rectangle((int)hero.X, (int)hero.Y, wizard.Width, wizard.Height) });
+        }
+
+        /// <summary>
+        /// Puts the hero back at the start, then leaves the level through the pause menu.
+        /// </summary>
+        static void BackToMenu(Play play)
+        {
+            Play.Hero = new Vector2(80, 7 * 80);
+            play.Press(Keys.Enter);
+            play.Press(Keys.Down);
+            play.Press(Keys.A);
+            Assert.True(play.Shown<Menu>());
         }
 
         [Fact]
