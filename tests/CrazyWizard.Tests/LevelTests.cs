@@ -123,7 +123,7 @@ namespace CrazyWizard.Tests
                 Solid(horizontalSpear, (x, y) => x >= 120);
                 Play.Set(horizontalSpear, "fraction", 0.5f);
                 Assert.True(Hits(horizontalSpear, Play.Get<Vector2>(horizontalSpear, "position")));
-                BackToMenu(play);
+                play.LeaveLevel();
 
                 // Unturned, a scythe solid in its top half hits a hero just right of its center.
                 play.OpenLevelFromMenu(20);
@@ -131,7 +131,7 @@ namespace CrazyWizard.Tests
                 Solid(scythe, (x, y) => y < 25);
                 Play.Set(scythe, "smallAngle", 0f);
                 Assert.True(Hits(scythe, Play.Get<Vector2>(scythe, "position") + new Vector2(0, -25)));
-                BackToMenu(play);
+                play.LeaveLevel();
 
                 // A hero in front of the dragon, clear of its body, is burnt only by a drawn flame.
                 play.OpenLevelFromMenu(16);
@@ -167,18 +167,6 @@ namespace CrazyWizard.Tests
             Texture2D wizard = Play.Get<Texture2D>(typeof(Game1), "wizardTexture1");
             MethodInfo check = hazard.GetType().GetMethod("CheckHeroCollision", BindingFlags.Instance | BindingFlags.NonPublic);
             return (bool)check.Invoke(hazard, new object[] { new Rectangle((int)hero.X, (int)hero.Y, wizard.Width, wizard.Height) });
-        }
-
-        /// <summary>
-        /// Puts the hero back at the start, then leaves the level through the pause menu.
-        /// </summary>
-        static void BackToMenu(Play play)
-        {
-            Play.Hero = new Vector2(80, 7 * 80);
-            play.Press(Keys.Enter);
-            play.Press(Keys.Down);
-            play.Press(Keys.A);
-            Assert.True(play.Shown<Menu>());
         }
 
         [Fact]
@@ -262,11 +250,7 @@ namespace CrazyWizard.Tests
                     play.Frames(20);
                     Assert.True(level.Enabled && level.Visible);
                     Assert.Equal(n, Game1.levelNumber);
-                    play.Press(Keys.Enter);
-                    Assert.True(play.Shown<SmallMenu>());
-                    play.Press(Keys.Down);
-                    play.Press(Keys.A);
-                    Assert.True(play.Shown<Menu>());
+                    play.LeaveLevel();
                 }
             }
         }

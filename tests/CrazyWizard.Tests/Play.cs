@@ -159,6 +159,20 @@ namespace CrazyWizard.Tests
             return Level;
         }
 
+        /// <summary>
+        /// Puts the hero back at the start, out of harm's way, then leaves the level for the menu
+        /// through the pause menu.
+        /// </summary>
+        internal void LeaveLevel()
+        {
+            Hero = new Vector2(80, 7 * 80);
+            Press(Keys.Enter);
+            Assert.True(Shown<SmallMenu>());
+            Press(Keys.Down);
+            Press(Keys.A);
+            Assert.True(Shown<Menu>());
+        }
+
         internal static Vector2 Hero
         {
             get { return Get<Vector2>(typeof(Game1), "heroPosition"); }
