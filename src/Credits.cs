@@ -56,8 +56,8 @@ namespace CrazyWizard
             {
                 this.Enabled = false;
                 this.Visible = false;
-                Menu game = (Menu)Game.Components[0];
-                game.MakeReady();
+                Menu menu = (Menu)Game.Components[0];
+                menu.MakeReady();
             }
             base.Update(gameTime);
         }

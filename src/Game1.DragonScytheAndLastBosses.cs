@@ -263,9 +263,9 @@ namespace CrazyWizard
                 if (metalRectangle.Intersects(screenRectangle))
                 {
                     Color color = Color.White;
-                    if (state == (int)GameState.paused)
+                    if (state == (int)States.damaged)
                     {
-                        // Half alpha while paused, so the boss looks dimmed.
+                        // Half alpha while damaged, so the dragon looks dimmed.
                         color = new Color(255, 255, 255, 127);
                     }
 
@@ -344,10 +344,9 @@ namespace CrazyWizard
                 if (rotateIndex >= rotateTime)
                 {
                     rotateIndex = 0;
-                    // Spin advances 0.2 rad per step; the orbit advances by
-                    // Game1.processDialogueDelay per step.
+                    // Spin advances 0.2 rad per step; the orbit advances 0.05 rad per step.
                     smallAngle += 0.2f;
-                    bigAngle += Game1.processDialogueDelay;
+                    bigAngle += 0.05f;
 
                     // Wrap both angles into [0, 2π) so the floats do not grow without bound. A
                     // single subtraction is enough because each step adds less than 2π.
@@ -369,7 +368,7 @@ namespace CrazyWizard
                 Rectangle metalRectangle = new Rectangle((int)(position.X + difference.X), (int)(position.Y + difference.Y), realWidth, realHeight);
                 if (metalRectangle.Intersects(screenRectangle))
                 {
-                    if (state == (int)GameState.paused)
+                    if (state == (int)States.damaged)
                     {
                         spriteBatch.Draw(currentTexture, metalRectangle, null, new Color(255, 255, 255, 127), smallAngle,
                             new Vector2(currentTexture.Width / 2, currentTexture.Height / 2), SpriteEffects.None, 0);
@@ -472,8 +471,7 @@ namespace CrazyWizard
                 collisionTexture = this.texture1;
                 currentTexture = this.texture1;
 
-                // Max life and the projectile cap reuse the BATSPEED and BATWIDTH constants.
-                maxLife = BATSPEED;
+                maxLife = 200;
                 life = maxLife;
 
                 // Starts facing left (π). Draw leaves the sprite unflipped only at this angle.
@@ -566,12 +564,12 @@ namespace CrazyWizard
             }
 
             /// <summary>
-            /// Adds a shot at the boss's current position, but only while fewer than BATWIDTH shots
-            /// are alive, which caps the number on screen.
+            /// Adds a shot at the boss's current position, but only while fewer than 100 shots are
+            /// alive, which caps the number on screen.
             /// </summary>
             virtual internal void FireWeapon()
             {
-                if (spaceFires.Count < BATWIDTH)
+                if (spaceFires.Count < 100)
                     spaceFires.AddLast(new SpaceFire(position));
             }
 
@@ -583,7 +581,7 @@ namespace CrazyWizard
                 if (metalRectangle.Intersects(screenRectangle))
                 {
                     Color color = Color.White;
-                    if (state == (int)GameState.paused)
+                    if (state == (int)States.damaged)
                     {
                         color = new Color(255, 255, 255, 127);
                     }
@@ -620,7 +618,7 @@ namespace CrazyWizard
             public Boss6(Vector2 position) :
                 base(position)
             {
-                maxLife = BATSPEED;
+                maxLife = 200;
                 life = maxLife;
 
                 range = 10000;
@@ -646,38 +644,38 @@ namespace CrazyWizard
                 // The orbit center is the middle of the sprite; Update moves it every frame to
                 // follow the boss.
                 Vector2 center = position + new Vector2(realWidth / 2, realHeight / 2);
-                Scythe n1 = new Scythe(center);
+                Scythe scythe1 = new Scythe(center);
                 // Eight scythes evenly spaced at 45° steps, replacing the random angles set in
                 // their constructors.
-                n1.bigAngle = 0;
-                Scythe n2 = new Scythe(center);
-                n2.bigAngle = (float)Math.PI / 2;
-                Scythe n3 = new Scythe(center);
-                n3.bigAngle = (float)Math.PI;
-                Scythe n4 = new Scythe(center);
-                n4.bigAngle = (float)Math.PI * 3 / 2;
-                Scythe n5 = new Scythe(center);
-                n5.bigAngle = (float)Math.PI / 4;
-                Scythe n6 = new Scythe(center);
-                n6.bigAngle = (float)Math.PI * 3 / 4;
-                Scythe n7 = new Scythe(center);
-                n7.bigAngle = (float)Math.PI * 5 / 4;
-                Scythe n8 = new Scythe(center);
-                n8.bigAngle = (float)Math.PI * 7 / 4;
+                scythe1.bigAngle = 0;
+                Scythe scythe2 = new Scythe(center);
+                scythe2.bigAngle = (float)Math.PI / 2;
+                Scythe scythe3 = new Scythe(center);
+                scythe3.bigAngle = (float)Math.PI;
+                Scythe scythe4 = new Scythe(center);
+                scythe4.bigAngle = (float)Math.PI * 3 / 2;
+                Scythe scythe5 = new Scythe(center);
+                scythe5.bigAngle = (float)Math.PI / 4;
+                Scythe scythe6 = new Scythe(center);
+                scythe6.bigAngle = (float)Math.PI * 3 / 4;
+                Scythe scythe7 = new Scythe(center);
+                scythe7.bigAngle = (float)Math.PI * 5 / 4;
+                Scythe scythe8 = new Scythe(center);
+                scythe8.bigAngle = (float)Math.PI * 7 / 4;
 
-                scythes.AddLast(n1);
-                scythes.AddLast(n2);
-                scythes.AddLast(n3);
-                scythes.AddLast(n4);
-                scythes.AddLast(n5);
-                scythes.AddLast(n6);
-                scythes.AddLast(n7);
-                scythes.AddLast(n8);
+                scythes.AddLast(scythe1);
+                scythes.AddLast(scythe2);
+                scythes.AddLast(scythe3);
+                scythes.AddLast(scythe4);
+                scythes.AddLast(scythe5);
+                scythes.AddLast(scythe6);
+                scythes.AddLast(scythe7);
+                scythes.AddLast(scythe8);
 
                 // The ring starts at its smallest radius, matching normal mode.
-                foreach (Scythe n in scythes)
+                foreach (Scythe scythe in scythes)
                 {
-                    n.radius = MINRADIUS;
+                    scythe.radius = MINRADIUS;
                 }
             }
 
@@ -695,11 +693,11 @@ namespace CrazyWizard
                 {
                     float elapsedTime = gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
-                    foreach (Scythe n in scythes)
+                    foreach (Scythe scythe in scythes)
                     {
                         // Scythes are advanced elsewhere; this only moves their orbit center to
                         // follow the boss.
-                        n.center = position + new Vector2(realWidth / 2, realHeight / 2);
+                        scythe.center = position + new Vector2(realWidth / 2, realHeight / 2);
                     }
 
 
@@ -716,11 +714,11 @@ namespace CrazyWizard
                         normalMode = true;
                         modeIndex = 0;
 
-                        foreach (Scythe n in scythes)
+                        foreach (Scythe scythe in scythes)
                         {
                             // Leaving special mode snaps the ring back to its minimum in case the
                             // last frame of the ramp stopped above it.
-                            n.radius = MINRADIUS;
+                            scythe.radius = MINRADIUS;
                         }
                     }
 
@@ -740,24 +738,24 @@ namespace CrazyWizard
                             goingUp = false;
                         }
 
-                        float radiusChange;
+                        float newRadius;
                         if (goingUp)
                         {
                             // Linear ramp from MINRADIUS up to MAXRADIUS over the first half. For
                             // example, at modeIndex 1.25: 80 + 470 × 1.25 × 2 / 5 = 315, reaching
                             // 550 at 2.5 s.
-                            radiusChange = MINRADIUS + (MAXRADIUS - MINRADIUS) * modeIndex * 2 / specialTime;
+                            newRadius = MINRADIUS + (MAXRADIUS - MINRADIUS) * modeIndex * 2 / specialTime;
                         }
                         else
                         {
                             // Mirror of the ramp: 550 at 2.5 s, back to 80 at 5 s. For example, at
                             // 3.75: 80 + 470 × 1.25 × 2 / 5 = 315.
-                            radiusChange = MINRADIUS + (MAXRADIUS - MINRADIUS) * (specialTime - modeIndex) * 2 / specialTime;
+                            newRadius = MINRADIUS + (MAXRADIUS - MINRADIUS) * (specialTime - modeIndex) * 2 / specialTime;
                         }
 
-                        foreach (Scythe n in scythes)
+                        foreach (Scythe scythe in scythes)
                         {
-                            n.radius = radiusChange;
+                            scythe.radius = newRadius;
                         }
                     }
                     Flashing(gameTime);

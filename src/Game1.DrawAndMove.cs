@@ -130,10 +130,10 @@ namespace CrazyWizard
             if (gameState == 0)
             {
                 spriteBatch.DrawString(spFont, "HP: ", new Vector2(128, 72), Color.White);
-                // Green and red bars together always fill BATWIDTH. For example, with life 3 of
-                // MAXLIFE 10 and BATWIDTH 300, green is 90 and red is 210 pixels.
-                spriteBatch.Draw(greenTexture, new Rectangle(192, 72, (life * BATWIDTH / MAXLIFE), 30), Color.White);
-                spriteBatch.Draw(redTexture, new Rectangle((int)(192 + life * BATWIDTH / MAXLIFE), 72, (int)(BATWIDTH * (1 - (float)life / MAXLIFE)), 30), Color.White);
+                // Green and red bars together always fill 100 pixels. For example, with life 3 of
+                // MAXLIFE 10, green is 30 and red is 70 pixels.
+                spriteBatch.Draw(greenTexture, new Rectangle(192, 72, (life * 100 / MAXLIFE), 30), Color.White);
+                spriteBatch.Draw(redTexture, new Rectangle((int)(192 + life * 100 / MAXLIFE), 72, (int)(100 * (1 - (float)life / MAXLIFE)), 30), Color.White);
 
                 if (levelNumber == finalLevel)
                 {
@@ -157,8 +157,8 @@ namespace CrazyWizard
                 {
                     CollisionObject boss = bosses.ElementAt(0);
                     // Only the first boss has a health bar; maxLife must not be zero.
-                    spriteBatch.Draw(greenTexture, new Rectangle(960, 72, (boss.life * BATWIDTH / boss.maxLife), 30), Color.White);
-                    spriteBatch.Draw(redTexture, new Rectangle((int)(960 + boss.life * BATWIDTH / boss.maxLife), 72, (int)(BATWIDTH * (1 - (float)boss.life / boss.maxLife)), 30), Color.White);
+                    spriteBatch.Draw(greenTexture, new Rectangle(960, 72, (boss.life * 100 / boss.maxLife), 30), Color.White);
+                    spriteBatch.Draw(redTexture, new Rectangle((int)(960 + boss.life * 100 / boss.maxLife), 72, (int)(100 * (1 - (float)boss.life / boss.maxLife)), 30), Color.White);
                 }
             }
 

@@ -455,8 +455,8 @@ namespace CrazyWizard
 						}
 						else if (lines[i][j] == 'C')
 						{
-							Cannon c = new Cannon(new Vector2(j * 80, i * 80));
-							cannons.AddLast(c);
+							Cannon cannon = new Cannon(new Vector2(j * 80, i * 80));
+							cannons.AddLast(cannon);
 						}
 						else if (lines[i][j] == 'L')
 						{
@@ -516,25 +516,25 @@ namespace CrazyWizard
 		}
 		void CheckEnemyCollision()
 		{
-			ArrayList cellCollectedObjects = new ArrayList();
+			ArrayList enemyArray = new ArrayList();
 			
-			cellCollectedObjects.Add(scythes);
-			cellCollectedObjects.Add(spaceFires);
-			cellCollectedObjects.Add(cannons);
-			cellCollectedObjects.Add(redGhosts);
-			cellCollectedObjects.Add(ghosts);
-			cellCollectedObjects.Add(bats);
-			cellCollectedObjects.Add(fires);
-			cellCollectedObjects.Add(spears);
-			cellCollectedObjects.Add(franks);
-			cellCollectedObjects.Add(horizontalSpears);
-			cellCollectedObjects.Add(movingFires);
-			cellCollectedObjects.Add(bosses);
+			enemyArray.Add(scythes);
+			enemyArray.Add(spaceFires);
+			enemyArray.Add(cannons);
+			enemyArray.Add(redGhosts);
+			enemyArray.Add(ghosts);
+			enemyArray.Add(bats);
+			enemyArray.Add(fires);
+			enemyArray.Add(spears);
+			enemyArray.Add(franks);
+			enemyArray.Add(horizontalSpears);
+			enemyArray.Add(movingFires);
+			enemyArray.Add(bosses);
 			
 			
-			cellCollectedObjects.Add(pumpkins);
-			cellCollectedObjects.Add(smallPumpkins);
-			cellCollectedObjects.Add(dragons);
+			enemyArray.Add(pumpkins);
+			enemyArray.Add(smallPumpkins);
+			enemyArray.Add(dragons);
 			
 			// The hero box is built in world coordinates from the current wizard texture size, not
 			// from a fixed tile size.
@@ -542,7 +542,7 @@ namespace CrazyWizard
 			
 			// The method returns on the first hit. Only one contact enemy costs life per call, and
 			// a contact hit also skips the projectile checks below for that call.
-			foreach(LinkedList<CollisionObject> objLinkedList in cellCollectedObjects)
+			foreach(LinkedList<CollisionObject> objLinkedList in enemyArray)
 			{
 				foreach(CollisionObject obj in objLinkedList)
 				{

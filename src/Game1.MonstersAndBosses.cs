@@ -82,10 +82,10 @@ namespace CrazyWizard
 
 			internal override void MoveObject(GameTime gameTime)
 			{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//MillisecsPassed since last update for even speed
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//secondsPassed since last update for even speed
 				Rectangle fireRectangle = new Rectangle(0, 0, realWidth, realHeight);
-				float moveX = (float)(millisecsPassed * speed * Math.Cos(angle));			//amount of X axis movement
-				float moveY = (float)(millisecsPassed * speed * Math.Sin(angle));
+				float moveX = (float)(secondsPassed * speed * Math.Cos(angle));			//amount of X axis movement
+				float moveY = (float)(secondsPassed * speed * Math.Sin(angle));
 				fireRectangle.X = (int)(position.X + moveX);
 				fireRectangle.Y = (int)(position.Y + moveY);
 				Vector2 tempPosition = new Vector2(fireRectangle.X, fireRectangle.Y);
@@ -109,7 +109,7 @@ namespace CrazyWizard
 					{
 						position.X += moveX;
 						position.Y += moveY;
-						changeCounter += millisecsPassed;
+						changeCounter += secondsPassed;
 						// Reaching changeDirectionTime resets the counter to 0, which triggers a
 						// new direction on the next Update.
 						if (changeCounter >= changeDirectionTime)
@@ -119,7 +119,7 @@ namespace CrazyWizard
 
 			internal override void Update(GameTime gameTime)
 			{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//MillisecsPassed since last update for even speed
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//secondsPassed since last update for even speed
 				if (changeCounter == 0)
 					ChangeDirection();
 				MoveObject(gameTime);
@@ -153,10 +153,10 @@ namespace CrazyWizard
 
 			internal override void MoveObject(GameTime gameTime)
 			{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//MillisecsPassed since last update for even speed
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//secondsPassed since last update for even speed
 				Rectangle rectangle = new Rectangle(0, 0, realWidth, realHeight);
-				float moveX = (float)(millisecsPassed * speed * Math.Cos(angle));			//amount of X axis movement
-				float moveY = (float)(millisecsPassed * speed * Math.Sin(angle));
+				float moveX = (float)(secondsPassed * speed * Math.Cos(angle));			//amount of X axis movement
+				float moveY = (float)(secondsPassed * speed * Math.Sin(angle));
 				rectangle.X = (int)(position.X + moveX);
 				rectangle.Y = (int)(position.Y + moveY);
 				Vector2 tempPosition = new Vector2(rectangle.X, rectangle.Y);
@@ -177,12 +177,12 @@ namespace CrazyWizard
 
 			internal override void Update(GameTime gameTime)
 			{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//MillisecsPassed since last update for even speed
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//secondsPassed since last update for even speed
 				MoveObject(gameTime);
 				// Vertical motion is a separate arc: it starts at -40 (upward) and gains 60 per
 				// second downward, added on top of the horizontal travel.
-				position.Y += verticalSpeed * millisecsPassed;
-				verticalSpeed += (float)60 * millisecsPassed;
+				position.Y += verticalSpeed * secondsPassed;
+				verticalSpeed += (float)60 * secondsPassed;
 				// Touching the hero ends the goo and sets frozenIndex, which is what this hazard
 				// applies to the hero.
 				if (CheckHeroCollision(new Rectangle((int)position.X, (int)position.Y, realWidth, realHeight)) == true)
@@ -230,14 +230,14 @@ namespace CrazyWizard
 
 			internal override void MoveObject(GameTime gameTime)
 			{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//MillisecsPassed since last update for even speed
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//secondsPassed since last update for even speed
 				// The level check uses a box four bricks wide and two and a half tall, centred on
 				// the brick in X, so the brick turns around before leaving room for the hero
 				// beside or on it. Example: realWidth 80 gives a 320 x 200 box starting 120 left
 				// of the brick.
 				Rectangle boundingRectangle = new Rectangle(0,0, 4*realWidth,  (int)(2.5f *realHeight));
-				float moveX = (float)(millisecsPassed * speed * Math.Cos(angle));			//amount of X axis movement
-				float moveY = (float)(millisecsPassed * speed * Math.Sin(angle));
+				float moveX = (float)(secondsPassed * speed * Math.Cos(angle));			//amount of X axis movement
+				float moveY = (float)(secondsPassed * speed * Math.Sin(angle));
 				boundingRectangle.X = (int)(position.X -1.5*realWidth + moveX);
 				boundingRectangle.Y = (int)(position.Y + moveY);
 				// Distance from the start uses the brick's own X, not the widened box's X, so
@@ -287,7 +287,7 @@ namespace CrazyWizard
 									heroPosition.Y = tempHeroY;
 								}
 					}
-					changeCounter += millisecsPassed;
+					changeCounter += secondsPassed;
 					if (changeCounter >= changeDirectionTime)
 						changeCounter = 0;
 				}
@@ -313,13 +313,13 @@ namespace CrazyWizard
 			{
 				if(bossDialogueOver == true)
 				{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
 				// Shots only fire within 1200 of the hero and only when the clock sits at exactly
 				// 0, so there is at most one shot per 1.5 second cycle.
 				if( (Vector2.Distance(position, heroPosition)<1200)&&
 					fireIndex == 0)
 					FireWeapon();
-				fireIndex +=millisecsPassed;
+				fireIndex +=secondsPassed;
 				if (fireIndex >= fireWeaponTime)
 					fireIndex = 0;
 				// The base update runs only after the boss dialogue is over, so bosses stay still
@@ -362,11 +362,11 @@ namespace CrazyWizard
 			{
 				if(bossDialogueOver == true)
 				{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
 				// A bat is released at most once per batReleaseTime, and never while the bat count
-				// is at BATSPEED or more.
+				// is at 200 or more.
 				if (batReleaseCounter == 0)
-					if (bats.Count < BATSPEED)
+					if (bats.Count < 200)
 					{
 						Bat temp = new Bat(position);
 						// One bat in three gets a shorter range of 1000.
@@ -375,7 +375,7 @@ namespace CrazyWizard
 							temp.range = 1000;
 						bats.AddLast(temp);
 					}
-				batReleaseCounter += millisecsPassed;
+				batReleaseCounter += secondsPassed;
 				if (batReleaseCounter >= batReleaseTime)
 					batReleaseCounter = 0;
 				base.Update(gameTime);
@@ -418,8 +418,8 @@ namespace CrazyWizard
 
 			internal override void Update(GameTime gameTime)
 			{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
-				jumpTime += millisecsPassed;
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
+				jumpTime += secondsPassed;
 				// Height follows y0 - 250t + 100t^2; it returns to the ground at t = 2.5 s,
 				// peaking 156.25 above at t = 1.25 s, after which the jump restarts.
 				position.Y = originalPosition.Y + verticalSpeed * jumpTime + 100 * jumpTime * jumpTime;
@@ -467,10 +467,10 @@ namespace CrazyWizard
 
 			internal override void MoveObject(GameTime gameTime)
 			{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//MillisecsPassed since last update for even speed
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//secondsPassed since last update for even speed
 				Rectangle boundingRectangle = new Rectangle(0, 0, realWidth, realHeight);
-				float moveY = (float)(millisecsPassed * verticalSpeed);
-				verticalSpeed += millisecsPassed * 150;
+				float moveY = (float)(secondsPassed * verticalSpeed);
+				verticalSpeed += secondsPassed * 150;
 				boundingRectangle.X = (int)position.X;
 				boundingRectangle.Y = (int)(position.Y + moveY);
 
@@ -539,9 +539,9 @@ namespace CrazyWizard
 			{
 				if(bossDialogueOver == true)
 				{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
-				frameIndex += millisecsPassed;
-				gooIndex += millisecsPassed;
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
+				frameIndex += secondsPassed;
+				gooIndex += secondsPassed;
 				if (frameIndex >= frameIndexTime)  //if we've reached the frame change time
 				{
 					frameIndex = 0;
@@ -773,8 +773,8 @@ namespace CrazyWizard
 			{
 				if(bossDialogueOver == true)
 				{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
-				jumpTime += millisecsPassed;
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
+				jumpTime += secondsPassed;
 				position.Y = originalPosition.Y + verticalSpeed * jumpTime + 100 * jumpTime * jumpTime;
 				if (position.Y > originalPosition.Y)
 				{
@@ -824,18 +824,18 @@ namespace CrazyWizard
 
 			internal override void Update(GameTime gameTime)
 			{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
 				fireLoopCounter++;
 				// The counter counts frames, and the loop length in frames is derived from this
 				// frame's time. Example: at 16 ms a 4 second loop is 250 frames, hidden after
 				// frame 125. A zero elapsed time makes the threshold infinite.
-				if (fireLoopCounter >= fireLoopTime / millisecsPassed)
+				if (fireLoopCounter >= fireLoopTime / secondsPassed)
 				{
 					drawIt = true;
 					fireLoopCounter = 0;
 				}
 				else
-					if (fireLoopCounter > (fireLoopTime / millisecsPassed) / 2)
+					if (fireLoopCounter > (fireLoopTime / secondsPassed) / 2)
 						drawIt = false;
 
 				base.Update(gameTime);
@@ -870,8 +870,8 @@ namespace CrazyWizard
 
 			internal override void Update(GameTime gameTime)
 			{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
-				fireIndex += millisecsPassed;
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
+				fireIndex += secondsPassed;
 				if(fireIndex >=fireTime)
 				{
 					fireIndex=0;
@@ -915,13 +915,13 @@ namespace CrazyWizard
 
 			internal override void Update(GameTime gameTime)
 			{
-				float millisecsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
-				position.X += (float)(speed * Math.Cos(angle) * millisecsPassed);
-				position.Y += (float)(speed * Math.Sin(angle) * millisecsPassed);
+				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
+				position.X += (float)(speed * Math.Cos(angle) * secondsPassed);
+				position.Y += (float)(speed * Math.Sin(angle) * secondsPassed);
 				// Gravity adds 100 per second to a separate downward velocity, curving the
 				// straight launch path into an arc.
-				verticalVelocity += 100 * millisecsPassed;
-				position.Y += verticalVelocity*millisecsPassed;
+				verticalVelocity += 100 * secondsPassed;
+				position.Y += verticalVelocity*secondsPassed;
 				if(CheckCollision(new Rectangle((int)position.X, (int)position.Y, realWidth, realHeight))==true)
 				{
 						//boom
@@ -1007,11 +1007,11 @@ namespace CrazyWizard
 							// The enemy texture is scaled to realWidth x realHeight, so h and w
 							// are rescaled to texture pixels first. Example: a 320-wide texture
 							// drawn at 160 reads column w*2.
-							Color temp1 = collisionColor[h * collisionTexture.Height / realHeight * collisionTexture.Width + w * collisionTexture.Width / realWidth];
-							Color temp2 = wizardColor[heightCheck * wizardTexture1.Width + widthCheck];
+							Color enemyColor = collisionColor[h * collisionTexture.Height / realHeight * collisionTexture.Width + w * collisionTexture.Width / realWidth];
+							Color heroColor = wizardColor[heightCheck * wizardTexture1.Width + widthCheck];
 							// A hit needs an opaque pixel in both sprites at the same spot;
 							// transparent edges of overlapping rectangles do not count.
-							if ((temp1.A != 0) && (temp2.A != 0))
+							if ((enemyColor.A != 0) && (heroColor.A != 0))
 							{
 								return true;
 							}

@@ -25,14 +25,14 @@ namespace CrazyWizard
 
                 // Elapsed frame time in seconds, built from the Milliseconds part only, so a 16 ms
                 // frame gives 0.016. Every timer below counts in these seconds.
-                float theFactor = gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
                 // Once every boss is gone the exit door fades in over about one second. The value
                 // is clamped at exactly 1 because the exit check further down needs doorIndex >=
                 // 1.
                 if (bosses.Count == 0 && doorIndex < 1 && gameState == Constants.gameState.playing)
                 {
-                    doorIndex += theFactor;
+                    doorIndex += elapsed;
 
                     if (doorIndex > 1)
                     {
@@ -80,7 +80,7 @@ namespace CrazyWizard
                     {
                         // The final level is on a clock. When it drops below zero the hero dies in
                         // a burst of explosions instead of by a collision.
-                        timeLevelTime -= theFactor;
+                        timeLevelTime -= elapsed;
 
                         if (timeLevelTime < 0)
                         {
@@ -124,7 +124,7 @@ namespace CrazyWizard
                         // For example, with T = 0.4 the wizard swings ±20 px around
                         // wizardOriginalCenter.X.
                         const float theWizardShakeDisplacement = 200;
-                        wizardShakeIndex += theFactor;
+                        wizardShakeIndex += elapsed;
 
                         if (wizardShakeIndex >= wizardShakeTime)
                         {
@@ -142,7 +142,7 @@ namespace CrazyWizard
                     }
 
                     // All hero animations share one 0.4 s cycle, split into four 0.1 s frames.
-                    wizardCounter += theFactor;
+                    wizardCounter += elapsed;
 
                     if (wizardCounter >= 0.4f)
                     {
@@ -235,9 +235,9 @@ namespace CrazyWizard
                             continue;
                         }
 
-                        bool isNotGoingToBeDeleted = theWeapon.CheckCollision();
+                        bool isGoingToBeDeleted = theWeapon.CheckCollision();
 
-                        if (isNotGoingToBeDeleted == true)
+                        if (isGoingToBeDeleted == true)
                         {
                             weaponsToDelete.Add(theWeapon);
                         }
@@ -254,9 +254,9 @@ namespace CrazyWizard
                     {
                         theWeapon.Update(gameTime);
 
-                        bool isNotGoingToBeDeleted = theWeapon.CheckCollision();
+                        bool isGoingToBeDeleted = theWeapon.CheckCollision();
 
-                        if (isNotGoingToBeDeleted == true)
+                        if (isGoingToBeDeleted == true)
                         {
                             weaponsToDelete.Add(theWeapon);
                         }
@@ -432,7 +432,7 @@ namespace CrazyWizard
                     else
                     {
 
-                        frozenIndex += theFactor;
+                        frozenIndex += elapsed;
 
                         if (frozenIndex >= 2)
                         { frozenIndex = 0; }
@@ -539,7 +539,7 @@ namespace CrazyWizard
 
                     if (heroDeath.finished == true)
                     {
-                        waitCounter += theFactor;
+                        waitCounter += elapsed;
 
                         // After the death animation ends there is a 0.5 s pause, then Initialize
                         // restarts the level.
@@ -559,7 +559,7 @@ namespace CrazyWizard
                     // newLevel state.
                     if (transitionIndex < 1)
                     {
-                        transitionIndex += theFactor;
+                        transitionIndex += elapsed;
                     }
                     else
                     {
@@ -588,7 +588,7 @@ namespace CrazyWizard
                 }
                 else if (gameState == Constants.gameState.newLevel)
                 {
-                    transitionIndex += theFactor;
+                    transitionIndex += elapsed;
 
                     if (transitionIndex >= 1)
                     {
@@ -607,7 +607,7 @@ namespace CrazyWizard
                         ProcessDialogue();
                     }
 
-                    processDialogueIndex += theFactor;
+                    processDialogueIndex += elapsed;
 
                     if (processDialogueIndex >= processDialogueDelay)
                     {
@@ -619,10 +619,10 @@ namespace CrazyWizard
                 {
                     if (processDialogueIndex == 0)
                     {
-                        ProcessDialogue2();
+                        ProcessLastLine();
                     }
 
-                    processDialogueIndex += theFactor;
+                    processDialogueIndex += elapsed;
 
                     if (processDialogueIndex >= processDialogueDelay)
                     {
@@ -635,7 +635,7 @@ namespace CrazyWizard
 
         }
 
-        private void ProcessDialogue2()
+        private void ProcessLastLine()
         {
             GamePadState myPad = GamePad.GetState(player);
 

@@ -30,15 +30,15 @@ namespace CrazyWizard
 			protected float flashCounter = 0f;
 
 			// Checks the collision of the object with the brick mechanism (did the enemy bump into something or touch the fire or movingBricks).
-			protected bool CheckCollision(Rectangle tempHeroRectangle)
+			protected bool CheckCollision(Rectangle tempRectangle)
 			{
 				// Converts the pixel rectangle to grid cells. One extra cell in each direction and
 				// the inclusive loop bounds cover the bricks that a partially overlapping
 				// rectangle touches.
-				int firstY = tempHeroRectangle.Y / Game1.brickHeight;
-				int firstX = tempHeroRectangle.X / Game1.brickWidth;
-				int width = tempHeroRectangle.Width / Game1.brickWidth + 1;
-				int height = tempHeroRectangle.Height / Game1.brickHeight + 1;
+				int firstY = tempRectangle.Y / Game1.brickHeight;
+				int firstX = tempRectangle.X / Game1.brickWidth;
+				int width = tempRectangle.Width / Game1.brickWidth + 1;
+				int height = tempRectangle.Height / Game1.brickHeight + 1;
 				// Using the outer LevelArray to check whether it collides.
 				for (int y = firstY;y <= firstY + height;y++)
 				{
@@ -55,7 +55,7 @@ namespace CrazyWizard
 								{
 									Rectangle rectangle = new Rectangle(x * Game1.brickWidth, y * Game1.brickHeight,
 																		Game1.brickWidth, Game1.brickHeight);
-									if (tempHeroRectangle.Intersects(rectangle))
+									if (tempRectangle.Intersects(rectangle))
 										return true;
 								}
 					}
@@ -65,7 +65,7 @@ namespace CrazyWizard
 				{
 					Rectangle rectangle = new Rectangle((int)firingBrick.position.X, (int)firingBrick.position.Y,
 														Game1.brickWidth, Game1.brickHeight);
-					if (rectangle.Intersects(tempHeroRectangle))
+					if (rectangle.Intersects(tempRectangle))
 						return true;
 				}
 				foreach (MovingBrick movingBrick in movingBricks) // With moving bricks.
@@ -76,14 +76,14 @@ namespace CrazyWizard
 
 					Rectangle rectangle = new Rectangle((int)movingBrick.position.X, (int)movingBrick.position.Y,
 														Game1.brickWidth, Game1.brickHeight);
-					if (rectangle.Intersects(tempHeroRectangle))
+					if (rectangle.Intersects(tempRectangle))
 						return true;
 				}
 				foreach (Pumpkin pumpkin in pumpkins) // With pumpkins.
 				{
 					Rectangle rectangle = new Rectangle((int)pumpkin.position.X, (int)pumpkin.position.Y,
 													Game1.brickWidth, Game1.brickHeight);
-					if (rectangle.Intersects(tempHeroRectangle))
+					if (rectangle.Intersects(tempRectangle))
 						return true;
 				}
 				return false;
@@ -95,19 +95,19 @@ namespace CrazyWizard
 				// ElapsedGameTime.Milliseconds is the millisecond part of the elapsed time only (0
 				// to 999). The fraction is therefore seconds for frames shorter than one second.
 				float fraction = gameTime.ElapsedGameTime.Milliseconds / 1000f;
-				Rectangle tempHeroRectangle = new Rectangle(0, 0, realWidth, realHeight);
+				Rectangle tempRectangle = new Rectangle(0, 0, realWidth, realHeight);
 
 				float differenceX = (float)(fraction * speed * Math.Cos(angle));
 				float differenceY = (float)(fraction * speed * Math.Sin(angle));
 
-				tempHeroRectangle.X = (int)(position.X + differenceX);
-				tempHeroRectangle.Y = (int)(position.Y + differenceY);
-				Vector2 collisionPosition = new Vector2(tempHeroRectangle.X, tempHeroRectangle.Y);
+				tempRectangle.X = (int)(position.X + differenceX);
+				tempRectangle.Y = (int)(position.Y + differenceY);
+				Vector2 collisionPosition = new Vector2(tempRectangle.X, tempRectangle.Y);
 
 				// If the new rectangle intersects with bricks or is too far away, the flying
 				// direction will have to be changed. (ChangeDirection decides, whether
 				// switching the direction horizontaly or vertically)
-				if (Vector2.Distance(collisionPosition, originalPosition) > range || CheckCollision(tempHeroRectangle))
+				if (Vector2.Distance(collisionPosition, originalPosition) > range || CheckCollision(tempRectangle))
 				{
 					// A blocked or out-of-range move leaves position unchanged and sets
 					// changeCounter to 0. Because Update checks for 0, the next frame picks a new
@@ -431,8 +431,8 @@ namespace CrazyWizard
 				theTexture = enemyWeaponTexture;
 				this.direction = direction;
 
-				// Enemy weapons travel at HEROGRAVITY pixels per second instead of WEAPON_SPEED.
-				speed = HEROGRAVITY;
+				// Enemy weapons travel at 500 pixels per second instead of WEAPON_SPEED.
+				speed = 500;
 			}
 		}
 		#endregion
@@ -461,11 +461,11 @@ namespace CrazyWizard
 			#region Update methods
 			internal override void Update(GameTime gameTime)
 			{
-				float fraction = gameTime.ElapsedGameTime.Milliseconds / 1000f;
+				float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000f;
 				if (state == (int)States.normal) // Normal state, where the spear is inside the ground.
 				{
 					this.fraction = 0.1f;
-					counter += fraction; // Counter counts until spear goes upwards.
+					counter += elapsed; // Counter counts until spear goes upwards.
 					if (counter >= stayDownTime)
 					{
 						counter = 0f;
@@ -477,7 +477,7 @@ namespace CrazyWizard
 					// Grows from 0.1 to 1.0 over downTime. With counter 0.25 and downTime 0.5,
 					// fraction is 0.1 + 0.9 * 0.5 = 0.55, so 55% of the spear shows.
 					this.fraction = 0.1f + 0.9f * counter / downTime;
-					counter += fraction;
+					counter += elapsed;
 					if (counter >= downTime)
 					{
 						counter = 0f;
@@ -487,7 +487,7 @@ namespace CrazyWizard
 				else if (state == (int)States.dead)
 				{
 					this.fraction = 1f;
-					counter += fraction;
+					counter += elapsed;
 					if (counter >= stayUpTime)
 					{
 						counter = 0f;
@@ -502,7 +502,7 @@ namespace CrazyWizard
 					// Shrinks from 1.0 back to 0.1 over upTime. With counter 0.5 and upTime 1,
 					// fraction is 1 - 0.45 = 0.55.
 					this.fraction = 1f - 0.9f * counter / upTime;
-					counter += fraction;
+					counter += elapsed;
 					if (counter >= upTime)
 					{
 						counter = 0f;

@@ -300,13 +300,13 @@ namespace CrazyWizard
 
 
             // Background tiles are laid on a grid every five brick widths (400 units), starting
-            // ten bricks (800 units) before the origin and running HEROSPEED (800) units past the
+            // ten bricks (800 units) before the origin and running ten bricks past the
             // far edge in each axis, so the scrolling view never shows bare space beyond the
             // level. For a level 20 bricks wide, x runs from -800 to 2400 in steps of 400, which
             // gives 9 columns.
-            for (float x = 0 - BRICKWIDTH * 10; x <= levelWidth * BRICKWIDTH + HEROSPEED; x += BRICKWIDTH * 5)
+            for (float x = 0 - BRICKWIDTH * 10; x <= levelWidth * BRICKWIDTH + BRICKWIDTH * 10; x += BRICKWIDTH * 5)
             {
-                for (float y = 0 - BRICKWIDTH * 10; y <= levelHeight * BRICKWIDTH + HEROSPEED; y += BRICKWIDTH * 5)
+                for (float y = 0 - BRICKWIDTH * 10; y <= levelHeight * BRICKWIDTH + BRICKWIDTH * 10; y += BRICKWIDTH * 5)
                 {
                     BackgroundTile tile = new BackgroundTile(new Vector2(x, y));
                     backgroundTiles.AddLast(tile);

@@ -197,14 +197,14 @@ namespace CrazyWizard
                         Game1.levelNumber = selected;
                         if (Game1.levelNumber == Game1.finalLevel + 1)
                         {
-                            Outro game = (Outro)Game.Components[9];
-                            game.MakeReady();
+                            Outro outro = (Outro)Game.Components[9];
+                            outro.MakeReady();
                         }
                         else
                         {
-                            Game1 game = new Game1(Game);
-                            game.DrawOrder = 1;
-                            Game.Components.Add(game);
+                            Game1 game1 = new Game1(Game);
+                            game1.DrawOrder = 1;
+                            Game.Components.Add(game1);
                         }
                     }
                 }
@@ -215,8 +215,8 @@ namespace CrazyWizard
                 {
                     this.Enabled = false;
                     this.Visible = false;
-                    Menu game = (Menu)Game.Components[0];
-                    game.MakeReady();
+                    Menu menu = (Menu)Game.Components[0];
+                    menu.MakeReady();
                 }
             }
 

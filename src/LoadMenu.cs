@@ -170,50 +170,50 @@ namespace CrazyWizard
             GraphicsDevice.Clear(Color.Black);
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
-            Color foo;
-            Color bar;
-            Color foobar;
-            Color barfoo;
-            Color foobarfoo;
-            Color foobarbar;
+            Color autosaveColor;
+            Color slot1Color;
+            Color slot2Color;
+            Color slot3Color;
+            Color slot4Color;
+            Color slot5Color;
 
-            foo = Color.White;
-            bar = Color.White;
-            foobar = Color.White;
-            barfoo = Color.White;
-            foobarfoo = Color.White;
-            foobarbar = Color.White;
+            autosaveColor = Color.White;
+            slot1Color = Color.White;
+            slot2Color = Color.White;
+            slot3Color = Color.White;
+            slot4Color = Color.White;
+            slot5Color = Color.White;
 
             switch (selected)
             {
                 case 0:
-                    foo = Color.Cyan;
+                    autosaveColor = Color.Cyan;
                     break;
                 case 1:
-                    bar = Color.Cyan;
+                    slot1Color = Color.Cyan;
                     break;
                 case 2:
-                    foobar = Color.Cyan;
+                    slot2Color = Color.Cyan;
                     break;
                 case 3:
-                    barfoo = Color.Cyan;
+                    slot3Color = Color.Cyan;
                     break;
                 case 4:
-                    foobarfoo = Color.Cyan;
+                    slot4Color = Color.Cyan;
                     break;
                 case 5:
-                    foobarbar = Color.Cyan;
+                    slot5Color = Color.Cyan;
                     break;
             }
             
             spriteBatch.DrawString(spFont, "LOAD GAME - Press A to select, B to go back",new Vector2(320, 72), Color.Yellow);
             
-            spriteBatch.DrawString(spFont, no0,new Vector2(320, 180), foo);
-            spriteBatch.DrawString(spFont, no1, new Vector2(320, 266.4f), bar);
-            spriteBatch.DrawString(spFont, no2, new Vector2(320, 352.8f), foobar);
-            spriteBatch.DrawString(spFont, no3, new Vector2(320, 439.2f), barfoo);
-            spriteBatch.DrawString(spFont, no4, new Vector2(320, 525.6f), foobarfoo);
-            spriteBatch.DrawString(spFont, no5, new Vector2(320, 612), foobarbar);
+            spriteBatch.DrawString(spFont, no0,new Vector2(320, 180), autosaveColor);
+            spriteBatch.DrawString(spFont, no1, new Vector2(320, 266.4f), slot1Color);
+            spriteBatch.DrawString(spFont, no2, new Vector2(320, 352.8f), slot2Color);
+            spriteBatch.DrawString(spFont, no3, new Vector2(320, 439.2f), slot3Color);
+            spriteBatch.DrawString(spFont, no4, new Vector2(320, 525.6f), slot4Color);
+            spriteBatch.DrawString(spFont, no5, new Vector2(320, 612), slot5Color);
             
             spriteBatch.End();
             base.Draw(gameTime);
@@ -471,14 +471,14 @@ namespace CrazyWizard
 
                             if (Game1.levelNumber == Game1.finalLevel + 1)
                             {
-                                Outro game = (Outro)Game.Components[9];
-                                game.MakeReady();
+                                Outro outro = (Outro)Game.Components[9];
+                                outro.MakeReady();
                             }
                             else
                             {
-                                Game1 game = new Game1(Game);
-                                game.DrawOrder = 1;
-                                Game.Components.Add(game);
+                                Game1 game1 = new Game1(Game);
+                                game1.DrawOrder = 1;
+                                Game.Components.Add(game1);
                             }
                         }
 
@@ -492,8 +492,8 @@ namespace CrazyWizard
                 {
                     this.Enabled = false;
                     this.Visible = false;
-                    Menu game = (Menu)Game.Components[0];
-                    game.MakeReady();
+                    Menu menu = (Menu)Game.Components[0];
+                    menu.MakeReady();
                 }
             }
             base.Update(gameTime);

@@ -327,12 +327,12 @@ namespace CrazyWizard
                         // Characters shown grow with elapsed time. The clamp keeps Substring from
                         // running past the end, since storyIndex can slightly overshoot the
                         // duration before waiting stops it.
-                        int start = (int)(storyIndex / displayTime);
+                        int number = (int)(storyIndex / displayTime);
 
-                        if (start > story1.Length)
-                            start = story1.Length;
+                        if (number > story1.Length)
+                            number = story1.Length;
 
-                        displayString = story1.Substring(0, start);
+                        displayString = story1.Substring(0, number);
 
                         break;
 
@@ -346,12 +346,12 @@ namespace CrazyWizard
                             waiting = true;
                         }
 
-                        start = (int)(storyIndex / displayTime);
+                        number = (int)(storyIndex / displayTime);
 
-                        if (start > story2.Length)
-                            start = story2.Length;
+                        if (number > story2.Length)
+                            number = story2.Length;
 
-                        displayString = story2.Substring(0, start);
+                        displayString = story2.Substring(0, number);
 
                         break;
 
@@ -365,12 +365,12 @@ namespace CrazyWizard
                             waiting = true;
                         }
 
-                        start = (int)(storyIndex / displayTime);
+                        number = (int)(storyIndex / displayTime);
 
-                        if (start > story3.Length)
-                            start = story3.Length;
+                        if (number > story3.Length)
+                            number = story3.Length;
 
-                        displayString = story3.Substring(0, start);
+                        displayString = story3.Substring(0, number);
 
                         break;
 

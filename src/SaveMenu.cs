@@ -46,7 +46,7 @@ namespace CrazyWizard
         /// <summary>
         /// Choice in the overwrite prompt: 1 is Yes, 2 is No.
         /// </summary>
-        int selected2 = 1;
+        int overwriteChoice = 1;
 
         /// <summary>
         /// Set on a move so a held stick or D-pad advances one step only, until it returns within
@@ -194,25 +194,25 @@ namespace CrazyWizard
             GraphicsDevice.Clear(Color.Black);
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
 
-            Color c1 = Color.White;
-            Color c2 = Color.White;
-            Color c3 = Color.White;
-            Color c4 = Color.White;
-            Color c5 = Color.White;
+            Color slot1Color = Color.White;
+            Color slot2Color = Color.White;
+            Color slot3Color = Color.White;
+            Color slot4Color = Color.White;
+            Color slot5Color = Color.White;
 
-            Color color1 = Color.White;
-            Color color2 = Color.White;
+            Color yesColor = Color.White;
+            Color noColor = Color.White;
 
             // Only the highlighted slot is cyan; any other value of selected leaves every slot
             // white.
-            switch (selected) { case 1: c1 = Color.Cyan; break; case 2: c2 = Color.Cyan; break; case 3: c3 = Color.Cyan;  break; case 4: c4 = Color.Cyan; break; case 5: c5 = Color.Cyan; break; }
+            switch (selected) { case 1: slot1Color = Color.Cyan; break; case 2: slot2Color = Color.Cyan; break; case 3: slot3Color = Color.Cyan;  break; case 4: slot4Color = Color.Cyan; break; case 5: slot5Color = Color.Cyan; break; }
 
             spriteBatch.DrawString(spFont, "SAVE GAME - Press A to select, B to go back", new Vector2(320, 72), Color.Yellow);
-            spriteBatch.DrawString(spFont, no1, new Vector2(320, 180), c1);
-            spriteBatch.DrawString(spFont, no2, new Vector2(320, 288), c2);
-            spriteBatch.DrawString(spFont, no3, new Vector2(320, 396), c3);
-            spriteBatch.DrawString(spFont, no4, new Vector2(320, 504), c4);
-            spriteBatch.DrawString(spFont, no5, new Vector2(320, 612), c5);
+            spriteBatch.DrawString(spFont, no1, new Vector2(320, 180), slot1Color);
+            spriteBatch.DrawString(spFont, no2, new Vector2(320, 288), slot2Color);
+            spriteBatch.DrawString(spFont, no3, new Vector2(320, 396), slot3Color);
+            spriteBatch.DrawString(spFont, no4, new Vector2(320, 504), slot4Color);
+            spriteBatch.DrawString(spFont, no5, new Vector2(320, 612), slot5Color);
 
             if (overwrite)
             {
@@ -221,10 +221,10 @@ namespace CrazyWizard
 
                 spriteBatch.DrawString(spFont, "Overwrite", new Vector2(640, 360), Color.Red);
 
-                switch (selected2) { case 1: color1 = Color.Cyan; break; case 2: color2 = Color.Cyan; break; }
+                switch (overwriteChoice) { case 1: yesColor = Color.Cyan; break; case 2: noColor = Color.Cyan; break; }
 
-                spriteBatch.DrawString(spFont, "Yes", new Vector2(640, 432), color1);
-                spriteBatch.DrawString(spFont, "No", new Vector2(640, 504), color2); 
+                spriteBatch.DrawString(spFont, "Yes", new Vector2(640, 432), yesColor);
+                spriteBatch.DrawString(spFont, "No", new Vector2(640, 504), noColor); 
             }
 
             spriteBatch.End();
@@ -313,10 +313,10 @@ namespace CrazyWizard
                         else
                         {
                             // With only two prompt choices, up and down both toggle between them.
-                            switch (selected2)
+                            switch (overwriteChoice)
                             {
-                                case 1: selected2 = 2; break;
-                                case 2: selected2 = 1; break;
+                                case 1: overwriteChoice = 2; break;
+                                case 2: overwriteChoice = 1; break;
                             }
                         }
                     }
@@ -336,10 +336,10 @@ namespace CrazyWizard
                         }
                         else
                         {
-                            switch (selected2)
+                            switch (overwriteChoice)
                             {
-                                case 1: selected2 = 2; break;
-                                case 2: selected2 = 1; break;
+                                case 1: overwriteChoice = 2; break;
+                                case 2: overwriteChoice = 1; break;
                             }
                         }
                     }
@@ -366,7 +366,7 @@ namespace CrazyWizard
                                     {
                                         // selected is 1 to 5, so this names the same files Reload
                                         // reads.
-                                        string filename = string.Format(@selected + ".txt");
+                                        string filename = string.Format(selected + ".txt");
                                         filename = Path.Combine(container.Path, filename);
                                         //Check to see whether the save exists.
                                         if (!File.Exists(filename))
@@ -396,13 +396,13 @@ namespace CrazyWizard
                         }
                         else
                         {
-                            if ((selected2 == 1) && storageReady)
+                            if ((overwriteChoice == 1) && storageReady)
                             {
                                 try
                                 {
                                     using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                                     {
-                                        string filename = string.Format(@selected + ".txt");
+                                        string filename = string.Format(selected + ".txt");
                                         filename = Path.Combine(container.Path, filename);
 
                                         using (StreamWriter fOut = new StreamWriter(filename))

@@ -36,18 +36,18 @@ namespace CrazyWizard
         public override void Draw(GameTime gameTime)
         {
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
-            Color c = Color.White;
-            Color m = Color.White;
+            Color continueColor = Color.White;
+            Color menuColor = Color.White;
             // The chosen entry is drawn cyan and the other white.
             switch (selected)
             {
                 case 1:
-                    c = Color.Cyan; break;
+                    continueColor = Color.Cyan; break;
                 case 2:
-                    m = Color.Cyan; break;
+                    menuColor = Color.Cyan; break;
             }
-            spriteBatch.DrawString(spFont, "CONTINUE", new Vector2(576, 144), c);
-            spriteBatch.DrawString(spFont, "MENU", new Vector2(576, 288), m);
+            spriteBatch.DrawString(spFont, "CONTINUE", new Vector2(576, 144), continueColor);
+            spriteBatch.DrawString(spFont, "MENU", new Vector2(576, 288), menuColor);
             spriteBatch.End();
             base.Draw(gameTime);
         }
@@ -117,19 +117,19 @@ namespace CrazyWizard
                     this.Visible = false;
                     // Relies on the component list order: index 12 must hold the Game1 and index 0
                     // the Menu, or the cast throws.
-                    Game1 g = (Game1)Game.Components[12];
-                    CrazyWizard.Menu m = (Menu)Game.Components[0];
+                    Game1 game1 = (Game1)Game.Components[12];
+                    Menu menu = (Menu)Game.Components[0];
                     switch (selected)
                     {
                         case 1:
-                            g.MakeReady();
+                            game1.MakeReady();
                             break;
                         case 2:
                             MediaPlayer.Stop();
                             // Removing the game component drops the running game, so the menu
                             // starts a new one.
-                            Game.Components.Remove(g);
-                            m.MakeReady();
+                            Game.Components.Remove(game1);
+                            menu.MakeReady();
                             break;
                     }
                 }
@@ -137,8 +137,8 @@ namespace CrazyWizard
                 {
                     this.Enabled = false;
                     this.Visible = false;
-                    Game1 g = (Game1)Game.Components[12];
-                    g.MakeReady();
+                    Game1 game1 = (Game1)Game.Components[12];
+                    game1.MakeReady();
                 }
 
                 if (gps.Buttons.Start == ButtonState.Released)
