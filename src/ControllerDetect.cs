@@ -68,7 +68,7 @@ namespace CrazyWizard
                                 // the empty catch, leaving levelNumber and maxLevel as they were.
                                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                                 {
-                                    string filename = string.Format("autosave.txt");
+                                    string filename = "autosave.txt";
                                     filename = Path.Combine(container.Path, filename);
                                     if (File.Exists(filename))
                                     {

@@ -16,8 +16,6 @@ namespace CrazyWizard
         {
             GraphicsDevice.Clear(new Color(25, 25, 25));
 
-            float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
-
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
                        
             foreach (BackgroundTile temp in backgroundTiles)
@@ -133,7 +131,7 @@ namespace CrazyWizard
                 // Green and red bars together always fill 100 pixels. For example, with life 3 of
                 // MAXLIFE 10, green is 30 and red is 70 pixels.
                 spriteBatch.Draw(greenTexture, new Rectangle(192, 72, (life * 100 / MAXLIFE), 30), Color.White);
-                spriteBatch.Draw(redTexture, new Rectangle((int)(192 + life * 100 / MAXLIFE), 72, (int)(100 * (1 - (float)life / MAXLIFE)), 30), Color.White);
+                spriteBatch.Draw(redTexture, new Rectangle(192 + life * 100 / MAXLIFE, 72, (int)(100 * (1 - (float)life / MAXLIFE)), 30), Color.White);
 
                 if (levelNumber == finalLevel)
                 {
@@ -158,7 +156,7 @@ namespace CrazyWizard
                     CollisionObject boss = bosses.ElementAt(0);
                     // Only the first boss has a health bar; maxLife must not be zero.
                     spriteBatch.Draw(greenTexture, new Rectangle(960, 72, (boss.life * 100 / boss.maxLife), 30), Color.White);
-                    spriteBatch.Draw(redTexture, new Rectangle((int)(960 + boss.life * 100 / boss.maxLife), 72, (int)(100 * (1 - (float)boss.life / boss.maxLife)), 30), Color.White);
+                    spriteBatch.Draw(redTexture, new Rectangle(960 + boss.life * 100 / boss.maxLife, 72, (int)(100 * (1 - (float)boss.life / boss.maxLife)), 30), Color.White);
                 }
             }
 
@@ -268,7 +266,7 @@ namespace CrazyWizard
 
             // ElapsedGameTime.Milliseconds is only the millisecond part, so a frame of a second or
             // longer gives a wrong step.
-            float deltaT = (float)gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+            float deltaT = gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
             GamePadState gps = GamePad.GetState(player);
 

@@ -119,7 +119,6 @@ namespace CrazyWizard
 
 			internal override void Update(GameTime gameTime)
 			{
-				float secondsPassed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;		//secondsPassed since last update for even speed
 				if (changeCounter == 0)
 					ChangeDirection();
 				MoveObject(gameTime);
@@ -182,7 +181,7 @@ namespace CrazyWizard
 				// Vertical motion is a separate arc: it starts at -40 (upward) and gains 60 per
 				// second downward, added on top of the horizontal travel.
 				position.Y += verticalSpeed * secondsPassed;
-				verticalSpeed += (float)60 * secondsPassed;
+				verticalSpeed += 60 * secondsPassed;
 				// Touching the hero ends the goo and sets frozenIndex, which is what this hazard
 				// applies to the hero.
 				if (CheckHeroCollision(new Rectangle((int)position.X, (int)position.Y, realWidth, realHeight)) == true)
@@ -474,7 +473,6 @@ namespace CrazyWizard
 				boundingRectangle.X = (int)position.X;
 				boundingRectangle.Y = (int)(position.Y + moveY);
 
-				Vector2 tempPosition = new Vector2(boundingRectangle.X, boundingRectangle.Y );
 				if (CheckCollision(boundingRectangle) == true)
 				{
 					// On hitting a block the vertical speed is reversed, so the small pumpkin
@@ -606,7 +604,7 @@ namespace CrazyWizard
 			{
 				Color myColor = Color.White;
 				if (gooIndex >= 8)
-					myColor = new Color((byte)127, (byte)255, (byte)50);
+					myColor = new Color(127, 255, 50);
 				Vector2 offset = wizardCenter - heroPosition;
 				Rectangle drawRectangle = new Rectangle((int)(position.X + offset.X), (int)(position.Y + offset.Y), realWidth, realHeight);
 				if (drawRectangle.Intersects(screenRectangle) == true)
@@ -614,7 +612,7 @@ namespace CrazyWizard
 					if (state == 1)
 					{
 						// State 1 draws the boss half transparent.
-						myColor.A = (byte)127;
+						myColor.A = 127;
 					}
 					spriteBatch.Draw(currentTexture, drawRectangle, null, myColor);
 				}
@@ -699,7 +697,7 @@ namespace CrazyWizard
 					}
 					if (state == 1)
 					{
-						myColor.A = (byte)127;
+						myColor.A = 127;
 					}
 
 					if (position.X > heroPosition.X)
@@ -751,7 +749,7 @@ namespace CrazyWizard
 						myColor = Color.Green;
 					if (state == 1)
 					{
-						myColor.A = (byte)127;
+						myColor.A = 127;
 					}
 
 
@@ -910,7 +908,7 @@ namespace CrazyWizard
 				position.Y -= 9;//adjust the fire cannon
 				this.position = position;
 				originalPosition = position;
-				angle = (float)(-2.7925267);
+				angle = -2.7925267f;
 			}
 
 			internal override void Update(GameTime gameTime)
@@ -1044,7 +1042,7 @@ namespace CrazyWizard
 					Color myColor = Color.White;
 					if (state == 1)
 					{
-						myColor = new Color((byte)255, (byte)255, (byte)255, (byte)127);
+						myColor = new Color(255, 255, 255, 127);
 					}
 					if (angle == 0)
 						spriteBatch.Draw(currentTexture, drawRectangle, null, myColor, 0.0f, Vector2.Zero, SpriteEffects.None, 0.0f);

@@ -345,7 +345,7 @@ namespace CrazyWizard
                         // its centre, using the same -20 offset as the hero's death burst.
                         if (theCannonBall.life <= 0)
                         {
-                            Vector2 pos = (theCannonBall.position + new Vector2((int)(theCannonBall.realWidth / 2 - 20), (int)(theCannonBall.realHeight / 2 - 20)));
+                            Vector2 pos = theCannonBall.position + new Vector2(theCannonBall.realWidth / 2 - 20, theCannonBall.realHeight / 2 - 20);
 
                             Explosion theExplosion = new Explosion(pos);
                             explosions.AddLast(theExplosion);
@@ -480,7 +480,7 @@ namespace CrazyWizard
                                         ScreenManager.StorageDevice.OpenContainer("MyGame"))
                                     {
                                         // Get the path of the save game.
-                                        string filename = string.Format("autosave.txt");
+                                        string filename = "autosave.txt";
                                         // The file is overwritten each time. Line one holds the
                                         // current date-time text and line two holds maxLevel.
                                         filename = Path.Combine(container.Path, filename);

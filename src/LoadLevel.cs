@@ -143,7 +143,6 @@ namespace CrazyWizard
         {
             if (!Microsoft.Xna.Framework.GamerServices.Guide.IsVisible)
             {
-                float time = gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 GamePadState currentState = GamePad.GetState(Game1.player); //New gamepad
                 if (!dpadFlag)
                 {

@@ -54,7 +54,7 @@ namespace CrazyWizard
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                 {
-                    string filename = string.Format("autosave.txt");
+                    string filename = "autosave.txt";
                     filename = System.IO.Path.Combine(container.Path, filename);
 
                     no0 = "AutoSave: ";
@@ -72,7 +72,7 @@ namespace CrazyWizard
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                 {
-                    string filename = string.Format("1.txt");
+                    string filename = "1.txt";
                     filename = System.IO.Path.Combine(container.Path, filename);
 
                     no1 = "1. ";
@@ -90,7 +90,7 @@ namespace CrazyWizard
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                 {
-                    string filename = string.Format("2.txt");
+                    string filename = "2.txt";
                     filename = System.IO.Path.Combine(container.Path, filename);
 
                     no2 = "2. ";
@@ -108,7 +108,7 @@ namespace CrazyWizard
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                 {
-                    string filename = string.Format("3.txt");
+                    string filename = "3.txt";
                     filename = System.IO.Path.Combine(container.Path, filename);
 
                     no3 = "3. ";
@@ -126,7 +126,7 @@ namespace CrazyWizard
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                 {
-                    string filename = string.Format("4.txt");
+                    string filename = "4.txt";
                     filename = System.IO.Path.Combine(container.Path, filename);
 
                     no4 = "4. ";
@@ -144,7 +144,7 @@ namespace CrazyWizard
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                 {
-                    string filename = string.Format("5.txt");
+                    string filename = "5.txt";
                     filename = System.IO.Path.Combine(container.Path, filename);
 
                     no5 = "5. ";
@@ -255,8 +255,6 @@ namespace CrazyWizard
                 if (ScreenManager.StorageDevice == null || !ScreenManager.StorageDevice.IsConnected)
                     storageReady = false;
 
-                float time = gameTime.ElapsedGameTime.Milliseconds / 1000f;
-
                 GamePadState currentState = GamePad.GetState(Game1.player); //New gamepad
 
                 if (!dpadFlag)
@@ -329,7 +327,7 @@ namespace CrazyWizard
                                 {
                                     using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                                     {
-                                        string filename = string.Format("autosave.txt");
+                                        string filename = "autosave.txt";
                                         filename = System.IO.Path.Combine(container.Path, filename);
 
                                         if (System.IO.File.Exists(filename))
@@ -352,7 +350,7 @@ namespace CrazyWizard
                                 {
                                     using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                                     {
-                                        string filename = string.Format("1.txt");
+                                        string filename = "1.txt";
                                         filename = System.IO.Path.Combine(container.Path, filename);
 
                                         if (System.IO.File.Exists(filename))
@@ -375,7 +373,7 @@ namespace CrazyWizard
                                 {
                                     using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                                     {
-                                        string filename = string.Format("2.txt");
+                                        string filename = "2.txt";
                                         filename = System.IO.Path.Combine(container.Path, filename);
 
                                         if (System.IO.File.Exists(filename))
@@ -398,7 +396,7 @@ namespace CrazyWizard
                                 {
                                     using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                                     {
-                                        string filename = string.Format("3.txt");
+                                        string filename = "3.txt";
                                         filename = System.IO.Path.Combine(container.Path, filename);
 
                                         if (System.IO.File.Exists(filename))
@@ -421,7 +419,7 @@ namespace CrazyWizard
                                 {
                                     using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                                     {
-                                        string filename = string.Format("4.txt");
+                                        string filename = "4.txt";
                                         filename = System.IO.Path.Combine(container.Path, filename);
 
                                         if (System.IO.File.Exists(filename))
@@ -444,7 +442,7 @@ namespace CrazyWizard
                                 {
                                     using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                                     {
-                                        string filename = string.Format("5.txt");
+                                        string filename = "5.txt";
                                         filename = System.IO.Path.Combine(container.Path, filename);
 
                                         if (System.IO.File.Exists(filename))

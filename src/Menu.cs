@@ -230,7 +230,7 @@ namespace CrazyWizard
                 if (Game1.maxLevel == 1 && selected == 8) selected = 1;
                 // Uses only the Milliseconds part of the elapsed time, so each frame adds whole
                 // milliseconds, e.g. 16 ms gives 0.016.
-                float elapsed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
                 wizardCounter += elapsed;
                 batCounter += elapsed;
 

@@ -209,7 +209,7 @@ namespace CrazyWizard
                             // them.
                             using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                             {
-                                string filename = string.Format("options.txt");
+                                string filename = "options.txt";
 
                                 filename = Path.Combine(container.Path, filename);
 
@@ -280,7 +280,7 @@ namespace CrazyWizard
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                 {
 
-                    string filename = string.Format("options.txt");
+                    string filename = "options.txt";
 
                     // Combine the name of the container and the name of the file.
                     filename = Path.Combine(container.Path, filename);

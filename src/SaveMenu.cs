@@ -76,7 +76,7 @@ namespace CrazyWizard
             {
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                 {
-                    string filename = string.Format(@"1.txt");
+                    string filename = @"1.txt";
                     filename = Path.Combine(container.Path, filename);
 
                     // Set before the file check so a removed save clears the old text on reload.
@@ -103,7 +103,7 @@ namespace CrazyWizard
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                 {
-                    string filename = string.Format(@"2.txt");
+                    string filename = @"2.txt";
                     filename = Path.Combine(container.Path, filename);
 
                     no2 = "2. ";
@@ -124,7 +124,7 @@ namespace CrazyWizard
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                 {
-                    string filename = string.Format(@"3.txt");
+                    string filename = @"3.txt";
                     filename = Path.Combine(container.Path, filename);
 
                     no3 = "3. ";
@@ -145,7 +145,7 @@ namespace CrazyWizard
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                 {
-                    string filename = string.Format(@"4.txt");
+                    string filename = @"4.txt";
                     filename = Path.Combine(container.Path, filename);
 
                     no4 = "4. ";
@@ -166,7 +166,7 @@ namespace CrazyWizard
 
                 using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                 {
-                    string filename = string.Format(@"5.txt");
+                    string filename = @"5.txt";
                     filename = Path.Combine(container.Path, filename);
 
                     no5 = "5. ";
@@ -288,7 +288,6 @@ namespace CrazyWizard
                 if (ScreenManager.StorageDevice == null || !ScreenManager.StorageDevice.IsConnected)
                     storageReady = false;
 
-                float elapsed = (float)gameTime.ElapsedGameTime.Milliseconds / 1000;
                 GamePadState padCurrent = GamePad.GetState(Game1.player);
 
                 if (!dpadFlag)
@@ -366,7 +365,7 @@ namespace CrazyWizard
                                     {
                                         // selected is 1 to 5, so this names the same files Reload
                                         // reads.
-                                        string filename = string.Format(selected + ".txt");
+                                        string filename = selected + ".txt";
                                         filename = Path.Combine(container.Path, filename);
                                         //Check to see whether the save exists.
                                         if (!File.Exists(filename))
@@ -402,7 +401,7 @@ namespace CrazyWizard
                                 {
                                     using (StorageContainer container = ScreenManager.StorageDevice.OpenContainer("MyGame"))
                                     {
-                                        string filename = string.Format(selected + ".txt");
+                                        string filename = selected + ".txt";
                                         filename = Path.Combine(container.Path, filename);
 
                                         using (StreamWriter fOut = new StreamWriter(filename))

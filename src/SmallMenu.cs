@@ -70,7 +70,6 @@ namespace CrazyWizard
             // While the system guide is shown, input is ignored and the selection stays put.
             if (!Guide.IsVisible)
             {
-                float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000f;
                 GamePadState gps = GamePad.GetState(Game1.player);
 
                 // Moves the selection once per push. The latch frees only when both pad buttons
