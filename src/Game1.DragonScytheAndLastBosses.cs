@@ -323,8 +323,8 @@ namespace CrazyWizard
                 currentTexture = scytheTexture;
                 collisionTexture = scytheTexture;
 
-                realWidth = 50;
-                realHeight = 50;
+                realWidth = SCYTHEWIDTH;
+                realHeight = SCYTHEHEIGHT;
 
                 collisionColor = scytheColor;
 

@@ -52,9 +52,9 @@ namespace CrazyWizard
             Vector2 tempPos = doorPosition - heroPosition + wizardCenter;
             Rectangle tempDoorPosition = new Rectangle((int)(tempPos.X), (int)(tempPos.Y), 90, 160);
             Color drawColor = Color.White;
-            // doorIndex is expected in 0-1 and fades the door in; the door appears only once every
-            // boss is gone.
-            drawColor.A = (byte)(255 * doorIndex / 1f);
+            // doorIndex runs from 0 to doorDelay and fades the door in; the door appears only once
+            // every boss is gone.
+            drawColor.A = (byte)(255 * doorIndex / doorDelay);
             if (bosses.Count == 0)
                 spriteBatch.Draw(doorTexture, tempDoorPosition, drawColor);
 
@@ -125,7 +125,7 @@ namespace CrazyWizard
                 temp.Draw(spriteBatch);
 
 
-            if (gameState == 0)
+            if (gameState == Constants.gameState.playing)
             {
                 spriteBatch.DrawString(spFont, "HP: ", new Vector2(128, 72), Color.White);
                 // Green and red bars together always fill 100 pixels. For example, with life 3 of
@@ -164,36 +164,36 @@ namespace CrazyWizard
             if (disabledIndex > 0)
                 stateColor = new Color(255, 255, 255, 127);           
 
-            if (gameState == 0 || gameState == 1 ||
-                gameState == 5 || gameState == 6)
+            if (gameState == Constants.gameState.playing || gameState == Constants.gameState.menu ||
+                gameState == Constants.gameState.preBoss || gameState == Constants.gameState.dragonTale)
             {
-                if (heroDirection == 1)
+                if (heroDirection == (int)Direction.right)
                     spriteBatch.Draw(currentWizardTexture, wizardCenter, null, stateColor, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0f);
                 else
                     spriteBatch.Draw(currentWizardTexture, wizardCenter, null, stateColor, 0f, Vector2.Zero, 1f, SpriteEffects.FlipHorizontally, 0f);
             }
 
-             if (gameState == 2)
+             if (gameState == Constants.gameState.playerDeath)
             {
                 heroDeath.Draw(spriteBatch);
             }
-            else if (gameState == 3 || gameState == 4)
+            else if (gameState == Constants.gameState.transition || gameState == Constants.gameState.newLevel)
             {
-                // transitionIndex runs 0-1. State 3 covers the screen with black from left to
-                // right, and state 4 uncovers it.
-                float tempIndex = transitionIndex / 1f;
-                if(gameState == 4)
+                // transitionIndex runs from 0 to transitionTime. The transition state covers the
+                // screen with black from left to right, and the newLevel state uncovers it.
+                float tempIndex = transitionIndex / transitionTime;
+                if(gameState == Constants.gameState.newLevel)
                     tempIndex = 1- tempIndex;
                 spriteBatch.Draw(blackTexture, new Rectangle(0, 0, (int)(1280 * tempIndex), 720), Color.White);
             }
-            else if (gameState == 5)
+            else if (gameState == Constants.gameState.preBoss)
             {
                 spriteBatch.DrawString(spFont, "Crazy Wizard: " + heroSentence, new Vector2(128, 108), Color.White);
-                // Without a boss line, state 5 shows only the hero's sentence.
+                // Without a boss line, the dialogue shows only the hero's sentence.
                 if (!bossSentence.Equals(""))
                     spriteBatch.DrawString(spFont, bossName + ": " + bossSentence, new Vector2(128, 144), Color.White);
             }
-            else if (gameState == 6)
+            else if (gameState == Constants.gameState.dragonTale)
             {
                 spriteBatch.DrawString(spFont, bossName + ": " + bossSentence, new Vector2(128, 144), Color.White);
             }
@@ -245,12 +245,11 @@ namespace CrazyWizard
                         explosions.AddLast(temp);
                         // Safe here because the inner foreach has already exited via break.
                         list.Remove(theEnemy);
-                        // Defeating Boss6 clears its scythes and moves to the state-6 closing
-                        // dialogue.
+                        // Defeating Boss6 clears its scythes and moves to the closing dialogue.
                         if (theEnemy.GetType().Equals(typeof(Boss6)))
                         {
                             scythes.Clear();
-                            gameState = 6;
+                            gameState = Constants.gameState.dragonTale;
                         }
                     }
                     return true;
@@ -261,8 +260,8 @@ namespace CrazyWizard
 
         private void MoveCharacter(GameTime gameTime)
         {
-            wizardHorizontalState = 1;
-            wizardVerticalState = 1;
+            wizardHorizontalState = (int)WizardHorizontalState.standing;
+            wizardVerticalState = (int)WizardVerticalState.standing;
 
             // ElapsedGameTime.Milliseconds is only the millisecond part, so a frame of a second or
             // longer gives a wrong step.
@@ -281,7 +280,7 @@ namespace CrazyWizard
                 if (gps.DPad.Left == ButtonState.Pressed
                     || gps.ThumbSticks.Left.X < -.5)
                 {
-                    heroDirection = 0;
+                    heroDirection = (int)Direction.left;
                     // Speeds are truncated to whole pixels each frame; at 60 fps, 800 * 0.016
                     // gives 12 px rather than 12.8.
                     horizontalSpeed = (int)(-400.0f * 2 * deltaT /*s/ms*/);
@@ -290,21 +289,21 @@ namespace CrazyWizard
 
                     if (!CheckCollision(tempHeroRectangle))
                     {
-                        wizardHorizontalState = 0;
+                        wizardHorizontalState = (int)WizardHorizontalState.walking;
                         heroPosition.X += horizontalSpeed;
                     }
                 }
                 else if (gps.DPad.Right == ButtonState.Pressed
                      || gps.ThumbSticks.Left.X > 0.5)
                 {
-                    heroDirection = 1;
+                    heroDirection = (int)Direction.right;
                     horizontalSpeed = (int)(400.0f * 2 * deltaT /*s/ms*/);
                     tempHeroRectangle.X = (int)(heroPosition.X + horizontalSpeed);
                     tempHeroRectangle.Y = (int)heroPosition.Y;
 
                     if (!CheckCollision(tempHeroRectangle))
                     {
-                        wizardHorizontalState = 0;
+                        wizardHorizontalState = (int)WizardHorizontalState.walking;
                         heroPosition.X += horizontalSpeed;
                     }
                 }
@@ -312,7 +311,7 @@ namespace CrazyWizard
             else
             {
                 if (disabledIndex < .4f)
-                    if (heroDirection == 1)
+                    if (heroDirection == (int)Direction.right)
                     {
                         horizontalSpeed = (int)(-250.0f * 2 * deltaT /*s/ms*/);
                         tempHeroRectangle.X = (int)(heroPosition.X + horizontalSpeed);
@@ -320,7 +319,7 @@ namespace CrazyWizard
 
                         if (!CheckCollision(tempHeroRectangle))
                         {
-                            wizardHorizontalState = 0;
+                            wizardHorizontalState = (int)WizardHorizontalState.walking;
                             heroPosition.X += horizontalSpeed;
                         }
                     }
@@ -332,7 +331,7 @@ namespace CrazyWizard
 
                         if (!CheckCollision(tempHeroRectangle))
                         {
-                            wizardHorizontalState = 0;
+                            wizardHorizontalState = (int)WizardHorizontalState.walking;
                             heroPosition.X += horizontalSpeed;
                         }
                     }
@@ -361,7 +360,7 @@ namespace CrazyWizard
                 {
                     tempFalling = true;
                     heroPosition.Y += verticalSpeed;
-                    wizardVerticalState = 0;
+                    wizardVerticalState = (int)WizardVerticalState.jumping;
                 }
                 else
                 {
@@ -412,7 +411,7 @@ namespace CrazyWizard
             {
                 if (hoverIndex == 0)
                 {
-                    wizardVerticalState = 0;
+                    wizardVerticalState = (int)WizardVerticalState.jumping;
                     int verticalSpeed;
                     verticalSpeed = (int)(-300.0f * 2 * deltaT /*s/ms*/);
                     tempHeroRectangle.X = (int)heroPosition.X;
@@ -482,8 +481,8 @@ namespace CrazyWizard
         /// </summary>
         private static bool CheckCollision(Rectangle tempHeroRectangle)
         {
-            int floor = (tempHeroRectangle.Y / 80);
-            int col = (tempHeroRectangle.X / 80);
+            int floor = (tempHeroRectangle.Y / brickHeight);
+            int col = (tempHeroRectangle.X / brickWidth);
             // Reset on every call, so only the last test made (usually the downward probe in
             // MoveCharacter) decides which note the hero is standing on.
             tempSound = null;
@@ -502,8 +501,8 @@ namespace CrazyWizard
                         || theLevel[j, i] == 'a' || theLevel[j, i] == 'b' || theLevel[j, i] == 'q'
                         || theLevel[j, i] == 'm')
                     {
-                        Rectangle tempBrick = new Rectangle(i * 80, j * 80, 80,
-                            80);
+                        Rectangle tempBrick = new Rectangle(i * brickWidth, j * brickHeight, brickWidth,
+                            brickHeight);
 
                         if (tempHeroRectangle.Intersects(tempBrick))
                         {

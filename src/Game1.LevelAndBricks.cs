@@ -25,8 +25,8 @@ namespace CrazyWizard
 				// World tiles are 80x80, so cell (x, y) sits at world (x*80, y*80).
 				Vector2 cutValue = wizardCenter - heroPosition;
 				
-				Rectangle brickRectangle = new Rectangle((int)(x * 80 + cutValue.X), 
-														 (int)(y * 80 + cutValue.Y), 80, 80);
+				Rectangle brickRectangle = new Rectangle((int)(x * brickWidth + cutValue.X), 
+														 (int)(y * brickHeight + cutValue.Y), brickWidth, brickHeight);
 				// Bricks are culled against the fixed 1280x720 screen.
 				if (brickRectangle.Intersects(screenRectangle))
 					spriteBatch.Draw(brickTexture, brickRectangle, Color.White);
@@ -226,7 +226,7 @@ namespace CrazyWizard
 				Vector2 cutValue = wizardCenter - heroPosition;
 				
 				Rectangle explosionRectangle = new Rectangle(
-					(int)(position.X + cutValue.X), (int)(position.Y + cutValue.Y), 40, 40);
+					(int)(position.X + cutValue.X), (int)(position.Y + cutValue.Y), EXPLOSIONWIDTH, EXPLOSIONHEIGHT);
 				if (explosionRectangle.Intersects(screenRectangle))
 				{
 					// The sound is meant to play once, on the frame that switches to texture 2,
@@ -335,22 +335,22 @@ namespace CrazyWizard
 						theLevel[i, j] = lines[i][j];
 						if (lines[i][j] == 'A')
 						{
-							heroPosition.X = j * 80;
-							heroPosition.Y = i * 80;
+							heroPosition.X = j * brickWidth;
+							heroPosition.Y = i * brickHeight;
 						}
 						else if (lines[i][j] == 'G')
 						{
-							Ghost ghost = new Ghost(new Vector2(j * 80, i * 80));
+							Ghost ghost = new Ghost(new Vector2(j * brickWidth, i * brickHeight));
 							ghosts.AddLast(ghost);
 						}
 						else if (lines[i][j] == 'P')
 						{
-							Pumpkin pumpkin = new Pumpkin(new Vector2(j * 80, i * 80));
+							Pumpkin pumpkin = new Pumpkin(new Vector2(j * brickWidth, i * brickHeight));
 							pumpkins.AddLast(pumpkin);
 						}
 						else if (lines[i][j] == '1')
 						{
-							Boss1 boss1 = new Boss1(new Vector2(j * 80, i * 80));
+							Boss1 boss1 = new Boss1(new Vector2(j * brickWidth, i * brickHeight));
 							// Only the boss placed last in reading order sets bossPosition. Each
 							// boss cell also re-arms the boss dialogue.
 							bossPosition = boss1.position;
@@ -359,35 +359,35 @@ namespace CrazyWizard
 						}
 						else if (lines[i][j] == '2')
 						{
-							Boss2 boss2 = new Boss2(new Vector2(j * 80, i * 80));
+							Boss2 boss2 = new Boss2(new Vector2(j * brickWidth, i * brickHeight));
 							bossPosition = boss2.position;
 							bosses.AddLast(boss2);
 							bossDialogueOver = false;
 						}
 						else if (lines[i][j] == '3')
 						{
-							Boss3 boss3 = new Boss3(new Vector2(j * 80, i * 80));
+							Boss3 boss3 = new Boss3(new Vector2(j * brickWidth, i * brickHeight));
 							bossPosition = boss3.position;
 							bosses.AddLast(boss3);
 							bossDialogueOver = false;
 						}
 						else if (lines[i][j] == '4')
 						{
-							Boss4 boss4 = new Boss4(new Vector2(j * 80, i * 80));
+							Boss4 boss4 = new Boss4(new Vector2(j * brickWidth, i * brickHeight));
 							bossPosition = boss4.position;
 							bosses.AddLast(boss4);
 							bossDialogueOver = false;
 						}
 						else if (lines[i][j] == '5')
 						{
-							Boss5 boss5 = new Boss5(new Vector2(j * 80, i * 80));
+							Boss5 boss5 = new Boss5(new Vector2(j * brickWidth, i * brickHeight));
 							bossPosition = boss5.position;
 							bosses.AddLast(boss5);
 							bossDialogueOver = false;
 						}
 						else if (lines[i][j] == '6')
 						{
-							Boss6 boss6 = new Boss6(new Vector2(j * 80, i * 80));
+							Boss6 boss6 = new Boss6(new Vector2(j * brickWidth, i * brickHeight));
 							bossPosition = boss6.position;
 							bosses.AddLast(boss6);
 							bossDialogueOver = false;
@@ -395,84 +395,84 @@ namespace CrazyWizard
 						
 						else if (lines[i][j] == 'N')
 						{
-							MovingBrick temp = new MovingBrick(new Vector2(j * 80, i * 80));
+							MovingBrick temp = new MovingBrick(new Vector2(j * brickWidth, i * brickHeight));
 							movingBricks.AddLast(temp);
 						}
 						else if (lines[i][j] == 'W')
 						{
-							FiringBrick temp = new FiringBrick(new Vector2(j * 80, i * 80));
+							FiringBrick temp = new FiringBrick(new Vector2(j * brickWidth, i * brickHeight));
 							firingBricks.AddLast(temp);
 						}
 						else if (lines[i][j] == 'm')
 						{
-							MusicalDoor tempDoor = new MusicalDoor(new Vector2(j * 80, i * 80), i, j);
+							MusicalDoor tempDoor = new MusicalDoor(new Vector2(j * brickWidth, i * brickHeight), i, j);
 							musicalDoors.AddLast(tempDoor);
 						}
 						else if (lines[i][j] == 'R')
 						{
-							RedGhost redGhost = new RedGhost(new Vector2(j * 80, i * 80));
+							RedGhost redGhost = new RedGhost(new Vector2(j * brickWidth, i * brickHeight));
 							redGhosts.AddLast(redGhost);
 						}
 						else if (lines[i][j] == 'T')
 						{
-							TimedFire timedFire = new TimedFire(new Vector2(j * 80, i * 80));
+							TimedFire timedFire = new TimedFire(new Vector2(j * brickWidth, i * brickHeight));
 							timedFires.AddLast(timedFire);
 						}
 						else if (lines[i][j] == 'Q')
 						{
-							MovingFire movingFire = new MovingFire(new Vector2(j * 80, i * 80));
+							MovingFire movingFire = new MovingFire(new Vector2(j * brickWidth, i * brickHeight));
 							movingFires.AddLast(movingFire);
 						}
 						else if (lines[i][j] == 'M')
 						{
-							FrankenStein frank = new FrankenStein(new Vector2(j * 80, i * 80));
+							FrankenStein frank = new FrankenStein(new Vector2(j * brickWidth, i * brickHeight));
 							franks.AddLast(frank);
 						}
 						else if (lines[i][j] == 'S')
 						{
-							Spear spear = new Spear(new Vector2(j * 80, i * 80));
+							Spear spear = new Spear(new Vector2(j * brickWidth, i * brickHeight));
 							spears.AddLast(spear);
 						}
 						else if (lines[i][j] == 's')
 						{
-							Scythe scythe = new Scythe(new Vector2(j * 80, i * 80));
+							Scythe scythe = new Scythe(new Vector2(j * brickWidth, i * brickHeight));
 							scythes.AddLast(scythe);
 						}
 						else if (lines[i][j] == 'H')
 						{
-							HorizontalSpear horizontalSpear = new HorizontalSpear(new Vector2(j * 80, i * 80));
+							HorizontalSpear horizontalSpear = new HorizontalSpear(new Vector2(j * brickWidth, i * brickHeight));
 							horizontalSpears.AddLast(horizontalSpear);
 						}
 						else if (lines[i][j] == 'B')
 						{
-							Bat bat = new Bat(new Vector2(j * 80, i * 80));
+							Bat bat = new Bat(new Vector2(j * brickWidth, i * brickHeight));
 							bats.AddLast(bat);
 						}
 						else if (lines[i][j] == 'D')
 						{
-							Dragon dragon = new Dragon(new Vector2(j * 80, i * 80));
+							Dragon dragon = new Dragon(new Vector2(j * brickWidth, i * brickHeight));
 							dragons.AddLast(dragon);
 						}
 						else if (lines[i][j] == 'C')
 						{
-							Cannon cannon = new Cannon(new Vector2(j * 80, i * 80));
+							Cannon cannon = new Cannon(new Vector2(j * brickWidth, i * brickHeight));
 							cannons.AddLast(cannon);
 						}
 						else if (lines[i][j] == 'L')
 						{
-							Torch temp = new Torch(new Vector2(j * 80, i * 80));
+							Torch temp = new Torch(new Vector2(j * brickWidth, i * brickHeight));
 							torches.AddLast(temp);
 						}
 						else if (lines[i][j] == 'F')
 						{
-							Fire fire = new Fire(new Vector2(j * 80, i * 80));
+							Fire fire = new Fire(new Vector2(j * brickWidth, i * brickHeight));
 							fires.AddLast(fire);
 						}
 						else if (lines[i][j] == '*')
 						{
 							// If the grid contains several '*' cells, the last one read becomes
 							// the door.
-							doorPosition = new Vector2(j * 80, i * 80);
+							doorPosition = new Vector2(j * brickWidth, i * brickHeight);
 						}
 					}
 				}
@@ -560,11 +560,11 @@ namespace CrazyWizard
 						
 		
 						// At death the death effect is centred on the hero. It is 40x40, hence the
-						// -20 offsets, and gameState 2 is entered.
+						// -20 offsets, and the playerDeath state is entered.
 						if (life <= 0)
 						{
 							heroDeath.position = heroPosition + new Vector2(currentWizardTexture.Width / 2 - 20, currentWizardTexture.Height / 2 - 20);
-							gameState = 2;
+							gameState = Constants.gameState.playerDeath;
 						}
 						
 						return;
@@ -587,7 +587,7 @@ namespace CrazyWizard
 					if (life <= 0)
 					{
 						heroDeath.position = heroPosition + new Vector2(currentWizardTexture.Width / 2 - 20, currentWizardTexture.Height / 2 - 20);
-						gameState = 2;
+						gameState = Constants.gameState.playerDeath;
 					}
 					
 					return;
@@ -617,7 +617,7 @@ namespace CrazyWizard
 					if (life <= 0)
 					{
 						heroDeath.position = heroPosition + new Vector2(currentWizardTexture.Width / 2 - 20, currentWizardTexture.Height / 2 - 20);
-						gameState = 2;
+						gameState = Constants.gameState.playerDeath;
 					}
 					
 					break;
@@ -656,7 +656,7 @@ namespace CrazyWizard
 					if (life <= 0)
 					{
 						heroDeath.position = heroPosition + new Vector2(currentWizardTexture.Width / 2 - 20, currentWizardTexture.Height / 2 - 20);
-						gameState = 2;
+						gameState = Constants.gameState.playerDeath;
 					}
 					
 					break;
@@ -671,8 +671,8 @@ namespace CrazyWizard
 		
 		void FireWeapon(GameTime gameTime)
 		{
-			// Attack state 1 is the default; it is set to 0 on any frame where X is held.
-			wizardAttackstate = 1;
+			// Neutral is the default attack state; it is shooting on any frame where X is held.
+			wizardAttackstate = (int)WizardAttackState.neutral;
 			
 			float delta = gameTime.ElapsedGameTime.Milliseconds / 1000f;
 			
@@ -683,7 +683,7 @@ namespace CrazyWizard
 			// resets fireIndex, so the next press fires at once.
 			if (fireIndex == 0 && gamePadState.Buttons.X == ButtonState.Pressed)
 			{
-				wizardAttackstate = 0;
+				wizardAttackstate = (int)WizardAttackState.shooting;
 				
 				if (Options.soundEffects)
 					blast.Play(); 
@@ -696,7 +696,7 @@ namespace CrazyWizard
 			}
 			else if (fireIndex > 0 && gamePadState.Buttons.X == ButtonState.Pressed)
 			{
-				wizardAttackstate = 0;
+				wizardAttackstate = (int)WizardAttackState.shooting;
 				fireIndex += delta;
 				if (fireIndex >= .5f)
 					fireIndex = 0;

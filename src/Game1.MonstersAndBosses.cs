@@ -34,10 +34,10 @@ namespace CrazyWizard
 					// Looks 80 pixels ahead in the direction of travel; if there is no solid block
 					// there the fire turns around, so it walks back and forth along a ledge
 					// without falling off.
-					rectangle1 = new Rectangle((int)position.X + (80), (int)position.Y + 5, realWidth, realHeight);
+					rectangle1 = new Rectangle((int)position.X + brickWidth, (int)position.Y + 5, realWidth, realHeight);
 				}
 				else
-					rectangle1 = new Rectangle((int)position.X - (80), (int)position.Y + 5, realWidth, realHeight);
+					rectangle1 = new Rectangle((int)position.X - brickWidth, (int)position.Y + 5, realWidth, realHeight);
 
 				// changeCounter is set to 0 here to make Update call ChangeDirection on the next
 				// frame.
@@ -205,8 +205,8 @@ namespace CrazyWizard
 				: base(position)
 			{
 				range = 500;
-				realHeight = 80;
-				realWidth = 80;
+				realHeight = brickHeight;
+				realWidth = brickWidth;
 				currentTexture = movingBrickTexture;
 			}
 
@@ -401,8 +401,8 @@ namespace CrazyWizard
 			public Pumpkin(Vector2 position)
 			{
 				lifeLoss = 5;
-				realHeight = 80;
-				realWidth = 80;
+				realHeight = PUMPKINHEIGHT;
+				realWidth = PUMPKINWIDTH;
 				collisionColor = pumpkinColor;
 				collisionTexture = pumpkinTexture;
 				currentTexture = pumpkinTexture;
@@ -983,14 +983,14 @@ namespace CrazyWizard
 							// The four branches cover each pairing of hero facing (heroDirection)
 							// and enemy facing (angle 0 or PI), mirroring the column index of
 							// whichever sprite is drawn flipped.
-							if ((heroDirection == 1) && (angle == 0))
+							if ((heroDirection == (int)Direction.right) && (angle == 0))
 								widthCheck = (int)(w + offset.X);
 							else
-								if ((heroDirection == 0) && (angle == (float)Math.PI))
+								if ((heroDirection == (int)Direction.left) && (angle == (float)Math.PI))
 									widthCheck = (int)(-offset.X - realWidth + w + wizardTexture1.Width);
 								else
 								{
-									if (heroDirection == 1)
+									if (heroDirection == (int)Direction.right)
 									{
 										widthCheck = (int)(realWidth - w + offset.X);
 									}

@@ -27,16 +27,16 @@ namespace CrazyWizard
                 // frame gives 0.016. Every timer below counts in these seconds.
                 float elapsed = gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
-                // Once every boss is gone the exit door fades in over about one second. The value
-                // is clamped at exactly 1 because the exit check further down needs doorIndex >=
-                // 1.
-                if (bosses.Count == 0 && doorIndex < 1 && gameState == Constants.gameState.playing)
+                // Once every boss is gone the exit door fades in over doorDelay seconds. The value
+                // is clamped at exactly doorDelay because the exit check further down needs
+                // doorIndex >= doorDelay.
+                if (bosses.Count == 0 && doorIndex < doorDelay && gameState == Constants.gameState.playing)
                 {
                     doorIndex += elapsed;
 
-                    if (doorIndex > 1)
+                    if (doorIndex > doorDelay)
                     {
-                        doorIndex = 1;
+                        doorIndex = doorDelay;
                     }
                 }
 
@@ -150,7 +150,7 @@ namespace CrazyWizard
                     }
 
                     //update the hero texture
-                    if (wizardHorizontalState == 0 && wizardVerticalState == 1 && wizardAttackstate == 1)
+                    if (wizardHorizontalState == (int)WizardHorizontalState.walking && wizardVerticalState == (int)WizardVerticalState.standing && wizardAttackstate == (int)WizardAttackState.neutral)
                     {
                         if (wizardCounter < 0.1f)
                         {
@@ -169,23 +169,23 @@ namespace CrazyWizard
                             currentWizardTexture = wizardTexture4;
                         }
                     }
-                    else if (wizardHorizontalState == 1 && wizardVerticalState == 1 && wizardAttackstate == 1)
+                    else if (wizardHorizontalState == (int)WizardHorizontalState.standing && wizardVerticalState == (int)WizardVerticalState.standing && wizardAttackstate == (int)WizardAttackState.neutral)
                     {
                         currentWizardTexture = wizardStandingTexture;
                     }
-                    else if (wizardHorizontalState == 1 && wizardVerticalState == 1 && wizardAttackstate == 0)
+                    else if (wizardHorizontalState == (int)WizardHorizontalState.standing && wizardVerticalState == (int)WizardVerticalState.standing && wizardAttackstate == (int)WizardAttackState.shooting)
                     {
                         currentWizardTexture = wizardStandingShootTexture;
                     }
-                    else if (wizardVerticalState == 0 && wizardAttackstate == 0)
+                    else if (wizardVerticalState == (int)WizardVerticalState.jumping && wizardAttackstate == (int)WizardAttackState.shooting)
                     {
                         currentWizardTexture = wizardJumpShootTexture;
                     }
-                    else if (wizardVerticalState == 0 && wizardAttackstate == 1)
+                    else if (wizardVerticalState == (int)WizardVerticalState.jumping && wizardAttackstate == (int)WizardAttackState.neutral)
                     {
                         currentWizardTexture = wizardJumpingTexture;
                     }
-                    else if (wizardHorizontalState == 0 && wizardVerticalState == 1 && wizardAttackstate == 0)
+                    else if (wizardHorizontalState == (int)WizardHorizontalState.walking && wizardVerticalState == (int)WizardVerticalState.standing && wizardAttackstate == (int)WizardAttackState.shooting)
                     {
                         if (wizardCounter < 0.1f)
                         {
@@ -434,7 +434,7 @@ namespace CrazyWizard
 
                         frozenIndex += elapsed;
 
-                        if (frozenIndex >= 2)
+                        if (frozenIndex >= frozenTime)
                         { frozenIndex = 0; }
 
                     }
@@ -443,7 +443,7 @@ namespace CrazyWizard
                     // storage device. Until one is connected the selector is requested again every
                     // frame. Any exception from the Guide call is swallowed, so the next frame
                     // simply retries.
-                    if (bosses.Count == 0 && doorIndex >= 1 && Vector2.Distance(heroPosition, doorPosition) < 100)
+                    if (bosses.Count == 0 && doorIndex >= doorDelay && Vector2.Distance(heroPosition, doorPosition) < 100)
                     {
                         if (storageReady == false)
                         {
@@ -543,7 +543,7 @@ namespace CrazyWizard
 
                         // After the death animation ends there is a 0.5 s pause, then Initialize
                         // restarts the level.
-                        if (waitCounter >= 0.5)
+                        if (waitCounter >= waitTime)
                         {
                             waitCounter = 0;
 
@@ -557,7 +557,7 @@ namespace CrazyWizard
                     // The transition fades out for one second. It then waits for a storage device
                     // before loading the next level, which fades in for one more second in the
                     // newLevel state.
-                    if (transitionIndex < 1)
+                    if (transitionIndex < transitionTime)
                     {
                         transitionIndex += elapsed;
                     }
@@ -590,7 +590,7 @@ namespace CrazyWizard
                 {
                     transitionIndex += elapsed;
 
-                    if (transitionIndex >= 1)
+                    if (transitionIndex >= transitionTime)
                     {
                         transitionIndex = 0;
                         gameState = Constants.gameState.playing;

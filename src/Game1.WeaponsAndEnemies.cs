@@ -145,9 +145,9 @@ namespace CrazyWizard
 				if (state == (int)States.damaged)
 				{
 					flashCounter += fraction;
-					// The damaged flash lasts 0.1 seconds of game time, then the object returns to
-					// normal.
-					if (flashCounter >= 0.1f)
+					// The damaged flash lasts flashTime seconds of game time, then the object
+					// returns to normal.
+					if (flashCounter >= flashTime)
 					{
 						// restore the normal state
 						state = (int)States.normal;
@@ -258,7 +258,7 @@ namespace CrazyWizard
 							int temp_x;
 							// Especially calculate where the pixel corresponds with when the hero
 							// looks to the other direction.
-							if (Game1.heroDirection == 1)
+							if (Game1.heroDirection == (int)Direction.right)
 								temp_x = (int)(x + d.X);
 							else
 								temp_x = (int)(wizardTexture1.Width - x - d.X);
@@ -322,7 +322,7 @@ namespace CrazyWizard
 				speed = WEAPON_SPEED;
 				direction = Game1.heroDirection;
 				theTexture = Game1.heroWeaponTexture;
-				if (direction == 1)
+				if (direction == (int)Direction.right)
 					position = new Vector2(Game1.heroPosition.X + Game1.currentWizardTexture.Width * 0.9f,
 											Game1.heroPosition.Y + Game1.currentWizardTexture.Height * 0.35f);
 				else
@@ -339,7 +339,7 @@ namespace CrazyWizard
 				// Just checking if it has to be drawn at all.
 				if (rectangle.Intersects(screenRectangle))
 				{
-					if (direction == 1) // Facing right.
+					if (direction == (int)Direction.right) // Facing right.
 						spriteBatch.Draw(theTexture, rectangle, null, Color.White);
 					else // Facing left, so it has to be mirrored (by XNA).	
 						spriteBatch.Draw(theTexture, rectangle, null, Color.White, 0, Vector2.Zero,
@@ -351,7 +351,7 @@ namespace CrazyWizard
 			internal void Update(GameTime gameTime)
 			{
 				float fraction = gameTime.ElapsedGameTime.Milliseconds / 1000f;
-				if (direction == 1)
+				if (direction == (int)Direction.right)
 					position.X += fraction * speed;
 				else
 					position.X -= fraction * speed;
@@ -409,7 +409,7 @@ namespace CrazyWizard
 						// The scythe position is treated as its centre, with a fixed 50x50 box
 						// around it.
 						Rectangle rectangle = new Rectangle((int)scythe.position.X - 25, (int)scythe.position.Y - 25,
-															50, 50); // Let remain at that, with the rotation its fine enough.
+															SCYTHEWIDTH, SCYTHEHEIGHT); // Let remain at that, with the rotation its fine enough.
 						if (rectangle.Contains((int)sx, (int)sy))
 							return true;
 					}
@@ -554,7 +554,7 @@ namespace CrazyWizard
 							int temp_x;
 							// Especially calculate where the pixel corresponds with when the hero
 							// looks to the other direction.
-							if (Game1.heroDirection == 1)
+							if (Game1.heroDirection == (int)Direction.right)
 								temp_x = (int)(x + d.X);
 							else
 								temp_x = (int)(wizardTexture1.Width - x - d.X);
@@ -635,7 +635,7 @@ namespace CrazyWizard
 							int temp_x;
 							// Especially calculate where the pixel corresponds with when the hero
 							// looks to the other direction.
-							if (Game1.heroDirection == 1)
+							if (Game1.heroDirection == (int)Direction.right)
 								temp_x = (int)(x + d.X);
 							else
 								temp_x = (int)(wizardTexture1.Width - x - d.X);
@@ -678,7 +678,7 @@ namespace CrazyWizard
 				life = 2;
 				this.maxLife = this.life;
 				realWidth = BATWIDTH;
-				realHeight = 40;
+				realHeight = BATHEIGHT;
 				speed = BATSPEED;
 				collisionColor = batColor;
 				collisionTexture = bat1Texture;
@@ -741,8 +741,8 @@ namespace CrazyWizard
 				originalPosition = position;
 				life = 2;
 				maxLife = this.life;
-				realWidth = 80;
-				realHeight = 80;
+				realWidth = GHOSTWIDTH;
+				realHeight = GHOSTHEIGHT;
 				speed = GHOSTSPEED;
 				collisionColor = ghostColor;
 				collisionTexture = ghost1Texture;

@@ -175,16 +175,16 @@ namespace CrazyWizard
         const int HEROGRAVITY = 500;
         const int WEAPONWIDTH = 28, WEAPONHEIGHT = 15;
         const float transitionTime = 1.0f;
-        int wizardHorizontalState = 1, wizardVerticalState = 1, wizardAttackstate = 1;
+        int wizardHorizontalState = (int)WizardHorizontalState.standing, wizardVerticalState = (int)WizardVerticalState.standing, wizardAttackstate = (int)WizardAttackState.neutral;
         float transitionIndex = 0.0f;
         const float TEXTTIME = .1f;
         #endregion
         #region GameState management
         /// <summary>
-        /// The game state is kept as plain integers, not an enum. The values are listed in this
-        /// comment.
+        /// The game state is kept as plain integers, not an enum. The values are named in
+        /// Constants.gameState.
         /// </summary>
-        int gameState = 0; //GameState : Opening = 0, Instructions = 1, SelectState : Game = 2, Pause = 3,  Transition = 4, End = 5	  
+        int gameState = Constants.gameState.playing;
         //List Holding the lines of boss dialogue
         List<string> dialogue = new List<string>();
         int letterIndex = 0;
@@ -211,7 +211,7 @@ namespace CrazyWizard
             fireIndex = 0;
             disabledIndex = 0.0f;
             frozenIndex = 0f;
-            heroDirection = 1;
+            heroDirection = (int)Direction.right;
             MAXLIFE = 20;
             // Life is reset to the full MAXLIFE of 20 on every level start, not carried over from
             // the previous level.
@@ -314,16 +314,16 @@ namespace CrazyWizard
                 }
             }
 
-            // If the game was in the play state (2), it goes back to the opening state (0). Any
-            // other state is left as it is.
-            if (gameState == 2)
-                gameState = 0;
+            // If the hero had died, the game goes back to the playing state. Any other state is
+            // left as it is.
+            if (gameState == Constants.gameState.playerDeath)
+                gameState = Constants.gameState.playing;
 
-            // The wizard's animation states go back to 1 so the hero does not start the level
+            // The wizard's animation states go back to standing so the hero does not start the level
             // stuck in the last level's jump or attack pose.
-            wizardHorizontalState = 1;
-            wizardVerticalState = 1;
-            wizardAttackstate = 1;
+            wizardHorizontalState = (int)WizardHorizontalState.standing;
+            wizardVerticalState = (int)WizardVerticalState.standing;
+            wizardAttackstate = (int)WizardAttackState.neutral;
         }
 
         /// <summary>

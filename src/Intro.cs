@@ -83,7 +83,7 @@ namespace CrazyWizard
             {
                 // Fades over two seconds: at storyIndex 1.0 percent is 0.5, so the new landscape
                 // draws at alpha 127 and the old at alpha 128.
-                float percent = storyIndex / 2f;
+                float percent = storyIndex / story4Time;
                 // Clamped so the byte casts below stay within 0..255 if a frame overshoots the two
                 // seconds.
                 if (percent > 1f)
@@ -103,7 +103,7 @@ namespace CrazyWizard
             // opaque.
             if (storySection == 3)
             {
-                float percent = storyIndex / 2f;
+                float percent = storyIndex / story3Time;
                 if (percent > 1f)
                     percent = 1f;
                 Color color = Color.White;
@@ -180,8 +180,8 @@ namespace CrazyWizard
                         } break;
                     case 2:
                         {
-                            float length = 3f / story2.Length;
-                            if (storyIndex >= 3)
+                            float length = story2Time / story2.Length;
+                            if (storyIndex >= story2Time)
                             {
                                 waiting = true;
                             }
@@ -197,7 +197,7 @@ namespace CrazyWizard
                     case 3:
                         {
                             displayString = "";
-                            if (storyIndex >= 2)
+                            if (storyIndex >= story3Time)
                             {
                                 storyIndex = 0;
                                 storySection = 4;
@@ -206,7 +206,7 @@ namespace CrazyWizard
                     case 4:
                         {
                             displayString = "";
-                            if (storyIndex >= 2)
+                            if (storyIndex >= story4Time)
                             {
                                 storyIndex = 0;
                                 storySection = 5;
@@ -214,8 +214,8 @@ namespace CrazyWizard
                         } break;
                     case 5:
                         {
-                            float length = 8f / story5.Length;
-                            if (storyIndex >= 8)
+                            float length = story5Time / story5.Length;
+                            if (storyIndex >= story5Time)
                             {
                                 waiting = true;
                             }
@@ -228,8 +228,8 @@ namespace CrazyWizard
                         } break;
                     case 6:
                         {
-                            float length = 8f / story6.Length;
-                            if (storyIndex >= 8)
+                            float length = story6Time / story6.Length;
+                            if (storyIndex >= story6Time)
                             {
                                 waiting = true;
                             }
@@ -241,8 +241,8 @@ namespace CrazyWizard
                         } break;
                     case 7:
                         {
-                            float length = 3f / story7.Length;
-                            if (storyIndex >= 3)
+                            float length = story7Time / story7.Length;
+                            if (storyIndex >= story7Time)
                             {
                                 waiting = true;
                             }

@@ -127,11 +127,11 @@ namespace CrazyWizard
                 // CONTINUE only shows once a level past the first has been reached.
                 if (Game1.maxLevel > 1) spriteBatch.DrawString(spFont, "CONTINUE", new Vector2(320, 288), continueColor);
                 spriteBatch.DrawString(spFont, "START NEW GAME", new Vector2(320, 360), startColor);
-                spriteBatch.DrawString(spFont, "LOAD GAME", new Vector2(320, 432.00003f), loadColor);
+                spriteBatch.DrawString(spFont, "LOAD GAME", new Vector2(320, 432), loadColor);
                 spriteBatch.DrawString(spFont, "SAVE GAME", new Vector2(320, 504), saveColor);
                 spriteBatch.DrawString(spFont, "LOAD LEVEL", new Vector2(320, 576), levelColor);
                 spriteBatch.DrawString(spFont, "OPTIONS", new Vector2(832, 360), optionColor);
-                spriteBatch.DrawString(spFont, "HELP", new Vector2(832, 432.00003f), helpColor);
+                spriteBatch.DrawString(spFont, "HELP", new Vector2(832, 432), helpColor);
                 spriteBatch.DrawString(spFont, "CREDITS", new Vector2(832, 504), creditColor);
                 spriteBatch.DrawString(spFont, "QUIT", new Vector2(832, 576), quitColor);
             }
@@ -139,11 +139,11 @@ namespace CrazyWizard
             {
                 if (Game1.maxLevel > 1) spriteBatch.DrawString(spFont, "CONTINUE", new Vector2(320, 288), continueColor);
                 spriteBatch.DrawString(spFont, "START NEW GAME", new Vector2(320, 360), startColor);
-                spriteBatch.DrawString(spFont, "LOAD LEVEL", new Vector2(320, 432.00003f), levelColor);
+                spriteBatch.DrawString(spFont, "LOAD LEVEL", new Vector2(320, 432), levelColor);
                 spriteBatch.DrawString(spFont, "OPTIONS", new Vector2(320, 504), optionColor);
                 spriteBatch.DrawString(spFont, "HELP", new Vector2(320, 576), helpColor);
                 spriteBatch.DrawString(spFont, "CREDITS", new Vector2(832, 360), creditColor);
-                spriteBatch.DrawString(spFont, "UNLOCK FULL GAME", new Vector2(832, 432.00003f), fullColor);
+                spriteBatch.DrawString(spFont, "UNLOCK FULL GAME", new Vector2(832, 432), fullColor);
                 spriteBatch.DrawString(spFont, "QUIT", new Vector2(832, 504), quitColor);
             }
             Rectangle area = new Rectangle(640, 320, currentWizardTexture.Width, currentWizardTexture.Height);

@@ -146,7 +146,7 @@ namespace CrazyWizard
             {
                 // The fade runs over 2 seconds and is clamped to 1, so both backgrounds hold
                 // steady in the last frame before section 3 starts.
-                float time = storyIndex / 2;
+                float time = storyIndex / story2Time;
 
                 if (time > 1)
                     time = 1;
