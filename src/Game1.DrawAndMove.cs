@@ -283,7 +283,7 @@ namespace CrazyWizard
                     heroDirection = (int)Direction.left;
                     // Speeds are truncated to whole pixels each frame; at 60 fps, 800 * 0.016
                     // gives 12 px rather than 12.8.
-                    horizontalSpeed = (int)(-400.0f * 2 * deltaT /*s/ms*/);
+                    horizontalSpeed = (int)(-HEROSPEED * deltaT);
                     tempHeroRectangle.X = (int)(heroPosition.X + horizontalSpeed);
                     tempHeroRectangle.Y = (int)heroPosition.Y;
 
@@ -297,7 +297,7 @@ namespace CrazyWizard
                      || gps.ThumbSticks.Left.X > 0.5)
                 {
                     heroDirection = (int)Direction.right;
-                    horizontalSpeed = (int)(400.0f * 2 * deltaT /*s/ms*/);
+                    horizontalSpeed = (int)(HEROSPEED * deltaT);
                     tempHeroRectangle.X = (int)(heroPosition.X + horizontalSpeed);
                     tempHeroRectangle.Y = (int)heroPosition.Y;
 
@@ -353,7 +353,7 @@ namespace CrazyWizard
             {
                 int verticalSpeed;
                 bool tempFalling;                
-                verticalSpeed = (int)(500.0f * deltaT /*s/ms*/);
+                verticalSpeed = (int)(HEROGRAVITY * deltaT);
                 tempHeroRectangle.X = (int)heroPosition.X;
                 tempHeroRectangle.Y = (int)(heroPosition.Y + verticalSpeed);
                 if (!CheckCollision(tempHeroRectangle))

@@ -609,9 +609,9 @@ namespace CrazyWizard
 				Rectangle drawRectangle = new Rectangle((int)(position.X + offset.X), (int)(position.Y + offset.Y), realWidth, realHeight);
 				if (drawRectangle.Intersects(screenRectangle) == true)
 				{
-					if (state == 1)
+					if (state == (int)States.damaged)
 					{
-						// State 1 draws the boss half transparent.
+						// The damaged state draws the boss half transparent.
 						myColor.A = 127;
 					}
 					spriteBatch.Draw(currentTexture, drawRectangle, null, myColor);
@@ -695,7 +695,7 @@ namespace CrazyWizard
 						lifeDamage = 0;
 
 					}
-					if (state == 1)
+					if (state == (int)States.damaged)
 					{
 						myColor.A = 127;
 					}
@@ -747,7 +747,7 @@ namespace CrazyWizard
 					Color myColor = Color.White;
 					if (fireIndex > 1)
 						myColor = Color.Green;
-					if (state == 1)
+					if (state == (int)States.damaged)
 					{
 						myColor.A = 127;
 					}
@@ -1040,7 +1040,7 @@ namespace CrazyWizard
 				if (drawRectangle.Intersects(screenRectangle) == true)
 				{
 					Color myColor = Color.White;
-					if (state == 1)
+					if (state == (int)States.damaged)
 					{
 						myColor = new Color(255, 255, 255, 127);
 					}
